@@ -1,0 +1,11 @@
+namespace WpfTerminal.ViewModel
+{
+    /// <summary>
+    /// Pairs a start address with its bytes; neither field is checked or copied here.
+    /// </summary>
+    internal class MemBlock
+    {
+        public uint Address;
+        public byte[] Data;
+    }
+}
