@@ -68,7 +68,7 @@ namespace WpfTerminal
                                 if (additionalLanguage != string.Empty)
                                 {
                                     var userResult = System.Windows.Forms.MessageBox.Show("Do you want to display the WTerm in your local language (" + additionalLanguage + ") ?\nIf not, English will be used.",
-                                        Resources.APPLICATIONTITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                        WpfTerminal.Properties.Resources.APPLICATIONTITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                                     // The dialog offers only Yes and No, so one of these two
                                     // branches always runs.

@@ -10,6 +10,8 @@ namespace WpfTerminal.Helpers
         CONNECT_ERROR,
         DISCONECT_ERROR,
         COMMAND_ERROR,
-        COMMUNICATIONPORT_ERROR
+        COMMUNICATIONPORT_ERROR,
+        OPEN_CONNEXION_FAILED,
+        CLOSE_CONNEXION_FAILED
     }
 }

@@ -9,7 +9,6 @@ using WpfTerminal.Command;
 using WpfTerminal.Dialogs.DialogService;
 using WpfTerminal.Model.DataSourceModel;
 using WpfTerminal.ViewModel;
-using WpfTerminal.VisualizationManager;
 
 namespace WpfTerminal.Dialogs.SVPProfiler
 {

@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using WpfTerminal.Command;
 using WpfTerminal.Dialogs.DialogService;
 using WpfTerminal.Properties;
-using WpfTerminal.Utility;
 
 namespace WpfTerminal.Dialogs.TelemetryTest
 {

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using WpfTerminal.Command;
 using WpfTerminal.Dialogs.DialogService;
-using WpfTerminal.Log;
 using WpfTerminal.Model.DataSourceModel;
 using WpfTerminal.Properties;
 

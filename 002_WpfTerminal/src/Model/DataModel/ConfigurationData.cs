@@ -51,81 +51,81 @@ namespace WpfTerminal.Model.DataModel
                     flowcontrol: "NONE",
                     dtrSignal: "TRUE");
             _socketPort = new SocketPortSetupData(
-                ipAddress: "192.168.0.1",
-                port: "5000");
+                "192.168.0.1",
+                "5000");
             // Colours are "#AARRGGBB" text, and the FF alpha makes both brushes fully opaque.
             // BrushConverter throws on malformed text, so a bad default fails when the object is
             // built.
             _aspectSetup = new AspectSetupData(
-                    bgColor: (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FFFFFFFF"),
-                    txColor: (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FF000000"),
-                    fontSize: Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
-                    selectedLanguage: "English");
+                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FFFFFFFF"),
+                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FF000000"),
+                    Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
+                    "English");
             // Numbers here are parsed with the invariant culture, so a locale that uses a comma as
             // the decimal mark cannot turn "1.0" into another value or an exception. Time values
             // stay as text and are not checked here.
             _unattendedCast = new UnattendedCastData(
-                startsource: "LOCAL",
-                starttime: "13:30:00",
-                autorunInterval: "00:10:00",
-                repetition: Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                surveylimit: Convert.ToInt32(value: "2000", provider: System.Globalization.CultureInfo.InvariantCulture),
-                customlimit: Convert.ToBoolean("TRUE"),
-                functionCode: Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                datlimit: Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
-                datestart: Convert.ToDouble(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
-                dateend: Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
-                interval: "00:10:00",
-                surveytime: "13:30:00",
-                repetitioninterval: "00:10:00",
-                iterations: Convert.ToInt32(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
-                usinginterval: Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                repetitioninterval2: "00:10:00",
-                repetitions: Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
-                minRepetition: Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                distancetoTravel: Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                speedLimit: Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture)
+                "LOCAL",
+                "13:30:00",
+                "00:10:00",
+                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: "2000", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToBoolean("TRUE"),
+                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
+                "00:10:00",
+                "13:30:00",
+                "00:10:00",
+                Convert.ToInt32(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                "00:10:00",
+                Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture)
                 );
             _captureToLog = new CaptureToLogData(
-                    captureLogFile: "CaptureLogFile.txt",
-                    captureErrorToLog: "FALSE");
-            _probeSetTime = new ProbeSetTimeData(sourceTime: "LOCAL");
+                    "CaptureLogFile.txt",
+                    "FALSE");
+            _probeSetTime = new ProbeSetTimeData("LOCAL");
             _uploadCast = new UploadCastData(
-                    uploadDatafilePath: "",
-                    nameFilter: "CAST",
-                    useNameFilter: Convert.ToBoolean("FALSE")
+                    "",
+                    "CAST",
+                    Convert.ToBoolean("FALSE")
                     );
             _chartCastData = new ChartCastData(
-                    chartDatafilePath: "",
-                    chartDatafileName: "ChartData"
+                    "",
+                    "ChartData"
                     );
             // Unlike the block above, these conversions use the current culture. "1" reads the
             // same everywhere, but text with a decimal point would depend on the locale.
             _sVPProfilerData = new SVPProfilerData(
-                dataBasePath: "",
-                castfileDescription: "SVP",
-                convergenceBottom: Convert.ToDouble("1"),
-                convergenceSurface: Convert.ToDouble("1"),
-                convergenceMedium: Convert.ToDouble("1"),
-                saveSVP: Convert.ToBoolean("TRUE"),
-                useMedianFilter: Convert.ToBoolean("FALSE"),
-                useMeanFilter: Convert.ToBoolean("FALSE"),
-                useInconsistentFilter: Convert.ToBoolean("FALSE"),
-                latitude: "45.548518",
-                longitude: "9.284633",
-                geodeticSystem: "1"
+                "",
+                "SVP",
+                Convert.ToDouble("1"),
+                Convert.ToDouble("1"),
+                Convert.ToDouble("1"),
+                Convert.ToBoolean("FALSE"),
+                Convert.ToBoolean("TRUE"),
+                Convert.ToBoolean("FALSE"),
+                Convert.ToBoolean("FALSE"),
+                "45.548518",
+                "9.284633",
+                "1"
                 );
             // These are plain integer literals, so no parsing or culture applies. The units are
             // not fixed by this class.
             _advancedSettings = new AdvancedSetttingsData(
-                    accessTimeOut: 1000,
-                    nrCyclesTimeoutResponse: 10,
-                    timeoutResponseWaiting: 200,
-                    connectionBindInterval: 1000,
-                    aspectRefresh: 5000,
-                    nrStattio: 30,
-                    lat: 30,
-                    chartAcqNaN: 2);
+                    1000,
+                    10,
+                    200,
+                    1000,
+                    5000,
+                    30,
+                    30,
+                    2);
         }
     }
 }

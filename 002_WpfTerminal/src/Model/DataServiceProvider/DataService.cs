@@ -3,7 +3,6 @@ using WpfTerminal.Helpers;
 
 using WpfTerminal.Model.DataSourceModel;
 using NLog;
-using System.Windows.Interactivity;
 using System.Windows.Controls;
 using System.Windows;
 

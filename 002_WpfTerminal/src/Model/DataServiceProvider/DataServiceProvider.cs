@@ -18,18 +18,4 @@ namespace WpfTerminal.Model.DataServiceProvider
 
         void SendCommand(CommandObject command);
     }
-
-    //DataViewerServiceNotify Data Service Provide Notification
-    public interface IDataServiceNotify
-    {
-        void OnSubscribe(ERROR error);
-        void OnUnsubscribe();
-        void OnConnectDataSource(DataSourceBase dataSource, ERROR error);
-        void OnDisconnectDataSource(DataSourceBase dataSource);
-        /// <summary>
-        /// sourceData is typed as object; receivers must cast it to what the data source produces.
-        /// </summary>
-        void OnChangeOfSourceData(DataSourceBase dataSource, object sourceData, ERROR error);
-        void OnSendCommand(CommandObject command, ERROR error);
-    }
 }

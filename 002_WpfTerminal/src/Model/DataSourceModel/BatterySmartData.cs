@@ -230,7 +230,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         // so 12450 becomes 12.45. Fewer than twelve items throw
                         // IndexOutOfRangeException instead of returning false.
                         _voltage = Convert.ToDouble (items[0]) / 1000;
-                        _temperature = Convert.ToDouble(items[1]);
+                        _temperature = Convert.ToDouble(items[1], System.Globalization.CultureInfo.InvariantCulture);
                         _designCapacity = Convert.ToInt32(items[2]);
                         _remainCapacity = Convert.ToInt32(items[3]);
                         _fullCapacity = Convert.ToInt32(items[4]);

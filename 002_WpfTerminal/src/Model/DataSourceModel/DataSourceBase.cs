@@ -9,7 +9,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using WpfTerminal.Helpers;
-using WpfTerminal.Logic;
 using WpfTerminal.Properties;
 using WpfTerminal.ViewModel;
 using SP = System.IO.Ports;
@@ -198,7 +197,7 @@ namespace WpfTerminal.Model.DataSourceModel
                 try
                 {
                     // Check if still USB connected
-                    if (((SP.SerialPort)DataSourcePort).IsOpen)
+                    if (!(DataSourcePort is SP.SerialPort) || ((SP.SerialPort)DataSourcePort).IsOpen)
                     {
                         // Read existing data
                         string answerProbe = ReadExisting();
@@ -213,7 +212,7 @@ namespace WpfTerminal.Model.DataSourceModel
                             // and reopen, but only while the port name is still listed by the
                             // system. Otherwise the loop waits DelayRetryComPortReconnect and
                             // tries again.
-                            if ((DateTime.Now - lastAnswerProbe).TotalSeconds > MainViewModel.configuration.AdvancedSettings.TimeoutComPortReConnect)
+                            if (DataSourcePort is SP.SerialPort && (DateTime.Now - lastAnswerProbe).TotalSeconds > MainViewModel.configuration.AdvancedSettings.TimeoutComPortReConnect)
                             {
                                 // Try to reconnect Probe
                                 if (SP.SerialPort.GetPortNames().Contains(((SP.SerialPort)DataSourcePort).PortName))
@@ -617,7 +616,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     // received and the retries reach the configured
                                                     // limit. Otherwise the probe is stopped and the
                                                     // download is requested again from the next dataset.
-                                                    if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -680,7 +679,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     // first.
                                                     cntRetry++;
 
-                                                    if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= 100)
+                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -783,14 +782,14 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             // One value is added to each chart series, in the
                                                             // order the series are listed. The line must carry
                                                             // at least as many values as there are series.
-                                                            // double.Parse uses the current culture, and
+                                                            // double.Parse reads the invariant culture, and
                                                             // Math.Round keeps three decimals.
                                                             for (int i = 0; i < para.ChartViewModel.SeriesCast.Count; i++)
                                                             {
                                                                 para.ChartViewModel.SeriesCast[i].Values.Add(new DateTimePoint
                                                                 {
                                                                     DateTime = dt,
-                                                                    Value = Math.Round(double.Parse(dataSetLines[i].ToString()), 3)
+                                                                    Value = Math.Round(double.Parse(dataSetLines[i].ToString(), CultureInfo.InvariantCulture), 3)
                                                                 });
                                                             }
 
@@ -805,7 +804,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             continue;
                                                         }
                                                     }
-                                                    if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -851,7 +850,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                 {
                                                     cntRetry++;
 
-                                                    if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= 100)
+                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -971,7 +970,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 continue;
                                                             }
                                                         }
-                                                        if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                        if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                         {
                                                             stopRetrieveCastDataset = true;
                                                             commandResult = "ER 011";
@@ -1048,7 +1047,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     {
                                                         cntRetry++;
 
-                                                        if (para.CastDatasetStartingIndex > para.CastDatasetReceived && cntRetry >= 100)
+                                                        if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
                                                         {
                                                             stopRetrieveCastDataset = true;
                                                             commandResult = "ER 011";

@@ -1,5 +1,4 @@
 using WpfTerminal.Helpers;
-using WpfTerminal.Model.DataSourceModel.DataServiceHandler.ConfigureCommand;
 using System;
 
 namespace WpfTerminal.Model.DataSourceModel

@@ -183,12 +183,12 @@ namespace WpfTerminal.Model.DataSourceModel
             string yearDay = string.Empty;
             startingPoint = probeReply.LastIndexOf("-") - 5;
             // If there is no '-' or it sits too near the start, the result is an empty string.
-            // Text that will not parse makes DateTime.Parse throw.
+            // Text that is not "dd-MM-yyyy HH:mm:ss" makes DateTime.ParseExact throw.
             if (startingPoint >= 0)
             {
                 // DateTime.Parse uses the current culture, so how the date is read depends on the
                 // machine's regional settings.
-                DateTime TempProbeReply = DateTime.Parse(probeReply.Substring(startingPoint).Trim(new char[] { '\r', '\n' }));
+                DateTime TempProbeReply = DateTime.ParseExact(probeReply.Substring(startingPoint).Trim(new char[] { '\r', '\n' }), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 yearDay = string.Format("{0:yyyy}-{1:D3}", TempProbeReply, TempProbeReply.DayOfYear);
                 time = TempProbeReply.ToString("HH:mm:ss");
                 date = yearDay + " " + time;
@@ -209,7 +209,7 @@ namespace WpfTerminal.Model.DataSourceModel
             {
                 date = probeReply.Substring(startingPoint);
                 date = date.Trim(new char[] { '\r', '\n' });
-                date = DateTime.Parse(date).ToString("yyyyMMddHHmm");
+                date = DateTime.ParseExact(date, "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture).ToString("yyyyMMddHHmm");
             }
             return date;
         }

@@ -1,6 +1,5 @@
 using System;
 using WpfTerminal.Helpers;
-using WpfTerminal.Model.DataSourceModel.DataServiceHandler.ConfigureCommand;
 
 namespace WpfTerminal.Model.DataSourceModel
 {

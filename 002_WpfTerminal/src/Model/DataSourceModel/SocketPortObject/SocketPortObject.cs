@@ -114,6 +114,7 @@ namespace WpfTerminal.Model.DataSourceModel.SocketPortObject
 
                             sRead += Convert.ToChar(data[0]).ToString();
                         }
+                        if (!termination) throw new IOException("connection closed");
                     } while (!termination);
                 }
             }

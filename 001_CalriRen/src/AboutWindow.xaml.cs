@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace CalriRen
+{
+    public partial class AboutWindow : UserControl
+    {
+        public AboutWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CalriRen
+{
+    public partial class App : Application
+    {
+    }
+}
