@@ -24,7 +24,7 @@ namespace ProbeStandIn
     static class Probe
     {
         const string OK = CONSTANTS.PROBECOMMANDREPLYSUCCESS;
-        const string UNKNOWN = "ER 001", FAILED = "ER 002", BADPARAM = "ER 003";
+        public const string UNKNOWN = "ER 001", FAILED = "ER 002", BADPARAM = "ER 003";
         const string SERIAL = "1234";
         const string ALLSENSORS = "000 001 002 003 016";
         // The memory: cast i (1-based) holds Counts[i-1] datasets of the sensors Sensors[i-1].
@@ -147,8 +147,11 @@ namespace ProbeStandIn
                 case CONSTANTS.PROBESETTIMECOMMAND:
                     DateTime time;
                     if (!DateTime.TryParseExact(arg, "dd-MM-yyyy HH:mm:ss", Inv, DateTimeStyles.None, out time)) return BADPARAM;
-                    lock (Gate) clockOffset = time - DateTime.Now;
-                    Console.WriteLine("   clock set to " + time.ToString("dd-MM-yyyy HH:mm:ss", Inv));
+                    lock (Gate)
+                    {
+                        clockOffset = time - DateTime.Now;
+                        Console.WriteLine("   clock set to " + (DateTime.Now + clockOffset).ToString("dd-MM-yyyy HH:mm:ss", Inv));
+                    }
                     return OK;
                 case CONSTANTS.TIMEDACQUISITIONCOMMAND:
                 case CONSTANTS.ROSETTECOMMAND:
@@ -157,8 +160,11 @@ namespace ProbeStandIn
                 case CONSTANTS.CONDITIONALACQCOMMAND:
                 case CONSTANTS.BURSTSAMPLINGCOMMAND:
                 case CONSTANTS.SVPPROFILERSETCOMMAND:
-                    lock (Gate) program = (code + " " + arg).Trim();
-                    Console.WriteLine("   program stored: " + program);
+                    lock (Gate)
+                    {
+                        program = (code + " " + arg).Trim();
+                        Console.WriteLine("   program stored: " + program);
+                    }
                     return OK;
                 case CONSTANTS.VNCOMMAND:
                     return "VN 1.0";
@@ -304,7 +310,7 @@ namespace ProbeStandIn
             if (code == CONSTANTS.STOPCASTCOMMAND) Interlocked.Decrement(ref pendingStop);
             if (Probe.IsForcedFailure(code))
             {
-                Reply("ER 002");
+                Reply(Probe.FAILED);
                 return;
             }
             if (code != CONSTANTS.CASTDATASETCOMMAND)
