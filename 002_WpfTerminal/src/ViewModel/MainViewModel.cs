@@ -332,14 +332,7 @@ namespace WpfTerminal.ViewModel
         private void Identify()
         {
             CommandInfo = Resources.INFO_SENDPROBEIDENTIFYCOMMAND;
-            SendCommandSequence((results, answer, error) =>
-            {
-                ProbeIdentificationData identification = results as ProbeIdentificationData;
-                if (identification != null)
-                {
-                    ProbeIdentity = identification.DeviceType + " " + identification.DeviceHwRevision;
-                }
-            }, new CommandObject(eAPPLICATIONCOMMAND.PROBEIDENTIFY, null));
+            IdentifyProbe(null);
         }
 
         private void StopCast()
