@@ -3,7 +3,7 @@ namespace WpfTerminal.ViewModel
     /// <summary>
     /// Pairs a start address with its bytes; neither field is checked or copied here.
     /// </summary>
-    internal class MemBlock
+    public class MemBlock
     {
         public uint Address;
         public byte[] Data;

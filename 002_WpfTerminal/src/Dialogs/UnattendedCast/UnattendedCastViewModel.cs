@@ -588,7 +588,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Sensore sonda da monitorare.
         /// </summary>      
-        private ConditionalCastSensor _sensorSelect = new ConditionalCastSensor(0, "", "");
+        private ConditionalCastSensor _sensorSelect = new ConditionalCastSensor(-1, "", "");
 
         /// <summary>
         /// A null assignment is ignored, so a cleared ComboBox selection keeps the last sensor.
@@ -602,8 +602,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
             {
                 if (value != null)
                 {
-                    // The initial placeholder has Code 0, so selecting a real sensor that also has
-                    // Code 0 is silently dropped.
+                    // The initial placeholder has Code -1, which no probe sensor has.
                     if (_sensorSelect.Code != value.Code)
                     {
                         _sensorSelect = value;

@@ -1707,7 +1707,7 @@ namespace WpfTerminal.Model.DataSourceModel
         /// caller appends. Example: for "CD 1 2 045\n", the XOR covers only "CD 1 2". Throws if the
         /// string is shorter than five characters.
         /// </summary>
-        private byte ComputeCastDatasetChecksum(string data)
+        internal static byte ComputeCastDatasetChecksum(string data)
         {
             char checksum = '\0';
             char[] datachar = data.ToCharArray(0, data.Length - 5);
