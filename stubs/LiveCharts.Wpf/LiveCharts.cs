@@ -21,6 +21,12 @@ namespace LiveCharts
 
     public class ChartValues<T> : List<T>, IChartValues { }
 
+    /// <summary>A series as the collection holds it: its values, with no WPF type in the way.</summary>
+    public interface ISeriesView
+    {
+        IChartValues Values { get; set; }
+    }
+
     /// <summary>The chart behind a SeriesCollection, set once the collection is given to a chart.</summary>
     public class ChartCore
     {
@@ -28,7 +34,7 @@ namespace LiveCharts
         public void ClearZoom() { }
     }
 
-    public class SeriesCollection : ObservableCollection<LiveCharts.Wpf.Series>
+    public class SeriesCollection : ObservableCollection<ISeriesView>
     {
         public SeriesCollection() { }
 
@@ -72,7 +78,7 @@ namespace LiveCharts.Defaults
 
 namespace LiveCharts.Wpf
 {
-    public class Series : FrameworkElement
+    public class Series : FrameworkElement, ISeriesView
     {
         public string Title { get; set; }
         public IChartValues Values { get; set; }

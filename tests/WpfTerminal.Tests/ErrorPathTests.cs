@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using WpfTerminal.Helpers;
+using WpfTerminal.Model.DataSourceModel;
+using Xunit;
+
+namespace WpfTerminal.Tests
+{
+    /// <summary>Error paths: no listener, a probe error reply, a dataset with a bad checksum.</summary>
+    public sealed class ErrorPathTests : EngineTestBase, IClassFixture<FaultyStandIn>
+    {
+        readonly FaultyStandIn probe;
+
+        public ErrorPathTests(FaultyStandIn probe)
+        {
+            this.probe = probe;
+        }
+
+        [Fact]
+        public void ConnectingWhereNobodyListensFails()
+        {
+            Assert.Equal(ERROR.OPEN_CONNEXION_FAILED, ConnectTcp(StandIn.FreePort()));
+        }
+
+        [Fact]
+        public void AnErrorReplyFailsAfterTheConfiguredRetries()
+        {
+            Assert.Equal(ERROR.NO_ERROR, ConnectTcp(probe.Port));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.NOVERBOSE));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.FIRMWARERELEASE));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.VERBOSE));
+            Recorder.Note firmware = Notes.Completion(eAPPLICATIONCOMMAND.FIRMWARERELEASE);
+            Assert.Equal(ERROR.COMMAND_ERROR, firmware.Error);
+            Assert.Null(firmware.Source.DataSourceCommand.CommandResults);
+            // RepeatCommandRetry = 3 attempts, each answered "ER 002".
+            // The failure clears the queue; the VERBOSE queued behind is sent once, unanswered.
+            probe.WaitLog(l => l == "<- VT", 1, "VT");
+            Assert.Equal(3, probe.Log.Count(l => l == "<- FR"));
+        }
+
+        [Fact]
+        public void ABadChecksumIsAskedAgain()
+        {
+            Assert.Equal(ERROR.NO_ERROR, ConnectTcp(probe.Port));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.NOVERBOSE));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.CASTDATASET, new DeviceCastDatasetCommandParameter(Target, "CAST", "2", 12, 0, 1, 1, false)));
+            Assert.Equal(ERROR.NO_ERROR, Notes.Completion(eAPPLICATIONCOMMAND.CASTDATASET).Error);
+            // The re-request cleared the queue: VERBOSE goes after it.
+            Verbose();
+            Assert.Equal(new[] { "<- CD 2 1", "<- SO", "<- CD 2 5" }, probe.WaitLog(l => l.StartsWith("<- CD", StringComparison.Ordinal) || l == "<- SO", 3, "the re-request"));
+            string[] lines = File.ReadAllLines(CastFile("2"));
+            Assert.Equal(12, lines.Length);
+            Assert.StartsWith("04-02-2020 11:00:02.00 ", lines[4]);
+        }
+    }
+}
