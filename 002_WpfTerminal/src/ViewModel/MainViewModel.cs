@@ -73,6 +73,7 @@ namespace WpfTerminal.ViewModel
         private string _commandInfo = string.Empty;
         private string _probeIdentity = string.Empty;
         private TerminalData _currentLine = new TerminalData(string.Empty);
+        private bool _carriageReturn;
 
         #endregion // Fields
 
@@ -360,11 +361,11 @@ namespace WpfTerminal.ViewModel
 
         /// <summary>
         /// Adds received text to the screen: a VT100 cursor-home or erase-down clears it, a
-        /// backspace removes the last character, a line feed ends the line.
+        /// backspace removes the last character, a line feed or a carriage return ends the line.
         /// </summary>
         public void AppendTerminalText(string text)
         {
-            int clear = Math.Max(text.LastIndexOf(CONSTANTS.VT100_CURSORHOME_STRING), text.LastIndexOf(CONSTANTS.VT100_ERASEDOWN_STRING));
+            int clear = Math.Max(text.LastIndexOf(CONSTANTS.VT100_CURSORHOME_STRING, StringComparison.Ordinal), text.LastIndexOf(CONSTANTS.VT100_ERASEDOWN_STRING, StringComparison.Ordinal));
             if (clear >= 0)
             {
                 ClearScreen();
@@ -373,18 +374,25 @@ namespace WpfTerminal.ViewModel
             string line = _currentLine.Data;
             foreach (char c in text)
             {
-                if (c == CONSTANTS.BACK_STRING[0])
+                if (c == CONSTANTS.CR_STRING[0])
                 {
-                    line = line.Length > 0 ? line.Substring(0, line.Length - 1) : line;
+                    _carriageReturn = true;
+                    continue;
                 }
-                else if (c == CONSTANTS.LF_CHAR)
+                // A carriage return that no line feed follows ends the line too.
+                if (c == CONSTANTS.LF_CHAR || _carriageReturn)
                 {
                     SetCurrentLine(line);
                     OnTerminalLine(line);
                     _currentLine = new TerminalData(string.Empty);
                     line = string.Empty;
                 }
-                else if (c != CONSTANTS.CR_STRING[0])
+                _carriageReturn = false;
+                if (c == CONSTANTS.BACK_STRING[0])
+                {
+                    line = line.Length > 0 ? line.Substring(0, line.Length - 1) : line;
+                }
+                else if (c != CONSTANTS.LF_CHAR)
                 {
                     line += c;
                 }

@@ -132,7 +132,7 @@ namespace WpfTerminal.ViewModel
         /// only after the one before it passed, so ProgramUnattendedOK holds the probe's answer
         /// when this returns; null commands are left out.
         /// </summary>
-        private void ProgramUnattendedCast(string programOK, string programError, params CommandObject[] commands)
+        public void ProgramUnattendedCast(string programOK, string programError, params CommandObject[] commands)
         {
             SendCommand(new CommandObject(eAPPLICATIONCOMMAND.NOVERBOSE, null));
             ProgramUnattendedOK = commands.Where(command => command != null).All(command => SendCommandAndWait(command, out _));
@@ -514,13 +514,12 @@ namespace WpfTerminal.ViewModel
         }
 
         /// <summary>
-        /// What PRESSEDKEY sends for a block: the raw-key path writes a string as UTF-8
-        /// (Encoding.Default), which keeps only bytes below 0x80, so a block goes as the
-        /// hexadecimal text of its bytes.
+        /// What PRESSEDKEY sends for a block: its bytes, one character each. The raw-key path
+        /// writes the string with Encoding.Default, which keeps bytes below 0x80 as they are.
         /// </summary>
         public static string MemBlockText(MemBlock block)
         {
-            return Convert.ToHexString(block.Data);
+            return new string(block.Data.Select(b => (char)b).ToArray());
         }
 
         #endregion // Firmware Upgrade

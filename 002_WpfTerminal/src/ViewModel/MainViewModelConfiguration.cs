@@ -169,7 +169,7 @@ namespace WpfTerminal.ViewModel
         public void SaveConfiguration(string section, params object[] keysAndValues)
         {
             FileIniDataParser parser = CreateParser();
-            IniData data = File.Exists(_configurationFile) ? parser.ReadFile(_configurationFile) : new IniData();
+            IniData data = File.Exists(_configurationFile) ? parser.ReadFile(_configurationFile) : new IniData { Configuration = parser.Parser.Configuration };
             if (!data.Sections.ContainsSection(section))
             {
                 data.Sections.AddSection(section);

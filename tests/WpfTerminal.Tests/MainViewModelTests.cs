@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using WpfTerminal.Constants;
+using WpfTerminal.Dialogs.MessageDialogService;
+using WpfTerminal.Model.DataModel;
+using WpfTerminal.Model.DataSourceModel;
+using WpfTerminal.Properties;
+using WpfTerminal.ViewModel;
+using Xunit;
+
+namespace WpfTerminal.Tests
+{
+    #region Main view model base
+
+    /// <summary>Records the messages the main view model shows.</summary>
+    sealed class MessageRecorder : IMessageDialogService
+    {
+        public readonly List<string> Messages = new List<string>();
+        public MessageBoxResult Answer = MessageBoxResult.Yes;
+
+        public MessageBoxResult ShowMessageBox(string message, string caption, MessageBoxButton buttons, MessageBoxIcon icon)
+        {
+            lock (Messages) Messages.Add(message);
+            return Answer;
+        }
+    }
+
+    /// <summary>
+    /// The program's main view model as the main window makes it (the UI thread is the calling
+    /// one), with the non-WPF settings of ConfigurationData's defaults, in a temporary working
+    /// folder: the program's paths are relative (".\Configuration\..."), so on Linux they name
+    /// files of that literal name in it.
+    /// </summary>
+    public abstract class MainViewModelTestBase : IDisposable
+    {
+        internal readonly MessageRecorder Messages = new MessageRecorder();
+        internal readonly MainViewModel Main;
+        protected readonly string Folder = Directory.CreateTempSubdirectory("main-tests-").FullName;
+        readonly string previousDirectory = Environment.CurrentDirectory;
+
+        protected MainViewModelTestBase()
+        {
+            Environment.CurrentDirectory = Folder;
+            ConfigurationData c = (ConfigurationData)RuntimeHelpers.GetUninitializedObject(typeof(ConfigurationData));
+            c.SerialPort = new SerialPortSetupData("COM1", "9600", "8", "1", "NONE", "NONE", "TRUE");
+            c.SocketPort = new SocketPortSetupData("127.0.0.1", "1");
+            c.AdvancedSettings = new AdvancedSetttingsData(1000, 3, 200, 50, 100, 60, 30, 2);
+            c.CaptureToLog = new CaptureToLogData("CaptureLogFile.txt", "FALSE");
+            c.ProbeSetTime = new ProbeSetTimeData("LOCAL");
+            c.UploadCast = new UploadCastData("", "CAST", false);
+            c.ChartCastData = new ChartCastData("", "ChartData");
+            c.UnattendedCast = new UnattendedCastData("LOCAL", "13:30:00", "00:10:00", 1, 2000, true, 1, 1.0, 10, 1.0, "00:10:00", "13:30:00", "00:10:00", 10, 1, "00:10:00", 12, 1, 1, 1);
+            c.SVPProfilerData = new SVPProfilerData("", "SVP", 1, 1, 1, false, true, false, false, "45.548518", "9.284633", "1");
+            MainViewModel.configuration = c;
+            Main = new MainViewModel(action => action(), Messages);
+        }
+
+        /// <summary>Connects the main view model to the stand-in through [COMMPORT] SOCKET.</summary>
+        protected void Connect(int port)
+        {
+            MainViewModel.configuration.PortType = CONSTANTS.CONFIGURATION_COMMPORT_SOCKETTYPE;
+            MainViewModel.configuration.SocketPort = new SocketPortSetupData("127.0.0.1", port.ToString(CultureInfo.InvariantCulture));
+            Main.Connect();
+        }
+
+        /// <summary>A shipped list of Configuration, where the program looks for it.</summary>
+        protected static void UseShippedFile(string name)
+        {
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Configuration", name), ".\\Configuration\\" + name, true);
+        }
+
+        protected static string Ini(string section, string key)
+        {
+            string[] lines = File.ReadAllLines(CONSTANTS.CONFIGURATIONFILENAME);
+            int start = Array.IndexOf(lines, "[" + section + "]");
+            return lines.Skip(start + 1).TakeWhile(l => !l.StartsWith("[")).FirstOrDefault(l => l.StartsWith(key + "="))?.Substring(key.Length + 1);
+        }
+
+        public void Dispose()
+        {
+            Main.Disconnect();
+            StandIn.Until(() => Main.DataSource == null, "the disconnect");
+            Environment.CurrentDirectory = previousDirectory;
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    #endregion // Main view model base
+
+    /// <summary>
+    /// The terminal's start and its dialogs' rules, through the main view model to the stand-in.
+    /// </summary>
+    public sealed class MainViewModelTests : MainViewModelTestBase, IClassFixture<StandIn>
+    {
+        readonly StandIn probe;
+
+        public MainViewModelTests(StandIn probe)
+        {
+            this.probe = probe;
+        }
+
+        #region Start
+
+        [Fact]
+        public void ReadsTheConfigurationAndWritesAGroupBack()
+        {
+            File.WriteAllText("test.ini", "# settings\n[COMMPORT]\nPORTTYPE=SOCKET\n[ADVANCEDSETTINGS]\nREPEATCOMMANDRETRY=4\n[UNATTENDEDCAST]\nPRESSURESTEP=2.5\n[SVPPROFILER]\nUPWARDPROFILING=TRUE\n");
+            Main.LoadConfiguration("test.ini");
+            ConfigurationData c = MainViewModel.configuration;
+            Assert.Equal("SOCKET", c.PortType);
+            Assert.Equal(4, c.AdvancedSettings.RepeatCommandRetry);
+            Assert.Equal(2.5, c.UnattendedCast.PressureStep);
+            Assert.True(c.SVPProfilerData.UpwardProfiling);
+            // Absent keys keep the values configuration held.
+            Assert.Equal("9600", c.SerialPort.Baudrate);
+            Assert.Equal(1000, c.AdvancedSettings.MaxSerialAnswerTime);
+
+            Main.SaveSocketPortSetup("127.0.0.2", "7000");
+            Main.LoadConfiguration("test.ini");
+            Assert.Equal(new[] { "127.0.0.2", "7000" }, new[] { c.SocketPort.IPAddress, c.SocketPort.IPPort });
+            Assert.Equal(2.5, c.UnattendedCast.PressureStep);
+            Assert.Contains("IPPORT=7000", File.ReadAllLines("test.ini"));
+        }
+
+        [Fact]
+        public void ConnectsIdentifiesAndShowsTheProbesEcho()
+        {
+            Connect(probe.Port);
+            Assert.Equal(APPLICATIONSTATUS.CONNECTED, Main.ApplicationStatus);
+            Main.IdentifyCommand.Execute(null);
+            StandIn.Until(() => Main.ProbeIdentity == "STANDIN 2.0", "the decoded identity");
+            StandIn.Until(() => Main.FirmwareVersion == "1.08" && Main.SerialNumber == "1234", "firmware and serial number");
+
+            Main.SendKeys("FR");
+            Main.SendKeys("\r");
+            StandIn.Until(() => Main.TerminalLines.Any(l => l.Data == "FR 1.08"), "the probe's answer on the screen");
+
+            Main.Disconnect();
+            StandIn.Until(() => Main.ApplicationStatus == APPLICATIONSTATUS.DISCONNECTED, "the disconnect");
+        }
+
+        [Fact]
+        public void RefusedConnectionShowsTheError()
+        {
+            Connect(StandIn.FreePort());
+            Assert.Equal(APPLICATIONSTATUS.CONNECTION_ERROR, Main.ApplicationStatus);
+            Assert.Equal(new[] { Resources.MESSAGEDIALOG_CONNECTDATASOURCEERROR }, Messages.Messages);
+            Assert.Null(Main.DataSource);
+        }
+
+        [Fact]
+        public void TerminalHandlesBackspaceVt100ClearAndTheLineLimit()
+        {
+            Main.AppendTerminalText("one\r\ntwx\bo\n");
+            Assert.Equal(new[] { "one", "two", "" }, Main.TerminalLines.Select(l => l.Data));
+            Main.AppendTerminalText("old" + CONSTANTS.VT100_CURSORHOME_STRING + CONSTANTS.VT100_ERASEDOWN_STRING + "new");
+            Assert.Equal(new[] { "new" }, Main.TerminalLines.Select(l => l.Data));
+
+            MainViewModel.configuration.AdvancedSettings.MaxVisualizedLines = 3;
+            Main.AppendTerminalText("\n1\n2\n3\n4");
+            Assert.Equal(new[] { "2", "3", "4" }, Main.TerminalLines.Select(l => l.Data));
+        }
+
+        #endregion // Start
+
+        #region Dialogs
+
+        [Fact]
+        public void CapturesTerminalLinesToTheLog()
+        {
+            Main.StartCaptureToLog("log.txt", false);
+            Main.AppendTerminalText("one\ntwo\n");
+            Main.StartCaptureToLog("log.txt", true);
+            Assert.Equal("TRUE", Ini(CONSTANTS.CONFIGURATIONFILE_CAPTURETOLOG_SECTIONNAME, CONSTANTS.CONFIGURATIONFILE_CAPTURETOLOG_APPEND_KEY));
+            Main.AppendTerminalText("three\n");
+            Main.StartCaptureToLog("other.txt", false);
+            Assert.Equal(new[] { "one", "two", "three" }, File.ReadAllLines("log.txt"));
+        }
+
+        [Fact]
+        public void SetsTheProbeClockInUtc()
+        {
+            Connect(probe.Port);
+            Main.SetProbeTime(true);
+            string sent = probe.WaitLog(l => l.StartsWith("<- TS "), 1, "TS at the probe").Last();
+            DateTime time = DateTime.ParseExact(sent.Substring(6), "dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+            Assert.InRange((DateTime.UtcNow - time).TotalSeconds, -5, 30);
+            Assert.Equal("UTC", Ini(CONSTANTS.CONFIGURATIONFILE_PROBESETTIME_SECTIONNAME, CONSTANTS.CONFIGURATIONFILE_PROBESETTIME_TIMETYPE_KEY));
+        }
+
+        [Fact]
+        public void SendsAFileLineByLine()
+        {
+            Connect(probe.Port);
+            List<string> chunks = MainViewModel.SplitFileIntoChunks("SN\r\nDF\r\n");
+            int sent = 0;
+            Main.SendFileChunks(chunks, () => false, bytes => sent = bytes, () => Assert.Fail("a chunk failed"));
+            StandIn.Until(() => sent == 8, "every byte sent");
+            StandIn.Until(() => Main.TerminalLines.Any(l => l.Data == "DF RAW"), "the answer to the last line");
+        }
+
+        [Fact]
+        public void ProgramsATimedAcquisitionAndKeepsTheProbesAnswer()
+        {
+            Connect(probe.Port);
+            MainViewModel.ProgramUnattendedOK = false;
+            string parameter = MainViewModel.UnattendedCastParameter(eAPPLICATIONCOMMAND.TIMEDACQUISITION, MainViewModel.configuration.UnattendedCast, 0, false);
+            Main.ProgramUnattendedCast("ok", "error", new CommandObject(eAPPLICATIONCOMMAND.TIMEDACQUISITION, parameter));
+            Assert.True(MainViewModel.ProgramUnattendedOK);
+            Assert.Equal("ok", Messages.Messages.Single());
+            probe.WaitLog(l => l == "<- TA 13:30:00 00:10:00 1 2000 1", 1, "the program at the probe");
+        }
+
+        [Fact]
+        public void AutonomyFollowsTheShippedLists()
+        {
+            string folder = Path.Combine(AppContext.BaseDirectory, "Configuration");
+            CTDAutonomy probe = MainViewModel.FindAutonomyProbe(Path.Combine(folder, "AUTONOMYPROBELIST.txt"), "STANDIN");
+            List<SensorAutonomy> sensors = MainViewModel.ReadAutonomySensors(Path.Combine(folder, "AUTONOMYSENSORLIST.txt"));
+            // On all the time: standby + run + the sensors fitted (pressure 2, sound velocity 30).
+            Assert.Equal(0.5 + 120 + 32, MainViewModel.MeanCurrent(probe, sensors, new[] { 0, 16 }, 0, 1, 1), 6);
+            // One second on in ten: a tenth of the on current.
+            Assert.Equal(0.5 + 15.2, MainViewModel.MeanCurrent(probe, sensors, new[] { 0, 16 }, 0, 1, 10), 6);
+            Assert.Equal("STANDIN_PARAMETERS.txt", probe.ParametersFileName);
+            Assert.Equal(new List<string> { "SndVel", "[m/s]" }, MainViewModel.ReadSensorCodes(Path.Combine(folder, probe.ParametersFileName))[16]);
+        }
+
+        #endregion // Dialogs
+    }
+}
