@@ -511,6 +511,7 @@ namespace WpfTerminal.Dialogs.ChartCast
             {
                 return Math.Round(double.Parse(value.ToString()), 4).ToString();
             };
+            FormatterY = YFormatter;
 
             Chart.LegendLocation = LegendLocation.None;
             Chart.AxisX.Add(new Axis

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using WpfTerminal.Utility;
 
 namespace WpfTerminal.Dialogs.SVPProfiler
 {
