@@ -45,9 +45,10 @@ namespace WpfTerminal.Tests
             Assert.Equal(ERROR.NO_ERROR, ConnectTcp(probe.Port));
             Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.NOVERBOSE));
             Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.CASTDATASET, new DeviceCastDatasetCommandParameter(Target, "CAST", "2", 12, 0, 1, 1, false)));
+            Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.VERBOSE));
             Assert.Equal(ERROR.NO_ERROR, Notes.Completion(eAPPLICATIONCOMMAND.CASTDATASET).Error);
-            // The re-request cleared the queue: VERBOSE goes after it.
-            Verbose();
+            // The re-request keeps what is queued behind the download.
+            Assert.Equal(ERROR.NO_ERROR, Notes.Completion(eAPPLICATIONCOMMAND.VERBOSE).Error);
             Assert.Equal(new[] { "<- CD 2 1", "<- SO", "<- CD 2 5" }, probe.WaitLog(l => l.StartsWith("<- CD", StringComparison.Ordinal) || l == "<- SO", 3, "the re-request"));
             string[] lines = File.ReadAllLines(CastFile("2"));
             Assert.Equal(12, lines.Length);

@@ -216,6 +216,65 @@ namespace WpfTerminal.Tests
         }
 
         [Fact]
+        public void UploadsEverySelectedCastToItsFile()
+        {
+            Connect(probe.Port);
+            List<DeviceCastStatusData> casts = ReadCasts();
+            Assert.Equal(new[] { 8, 12, 16 }, casts.Select(c => c.DataSetCount));
+            Dictionary<int, List<string>> codes = MainViewModel.ReadSensorCodes(Path.Combine(AppContext.BaseDirectory, "Configuration", "STANDIN_PARAMETERS.txt"));
+            bool? uploaded = null;
+            int[] summary = null;
+            Main.SendDownloads(MainViewModel.BuildUploadCommands(Folder, "CAST", new[] { casts[0], casts[2] }, codes, false, false, false),
+                (cast, ok) => { }, (total, done, failed) => summary = new[] { total, done, failed }, ok => uploaded = ok);
+            StandIn.Until(() => uploaded.HasValue, "the end of the upload");
+            Assert.True(uploaded);
+            Assert.Equal(new[] { 2, 2, 0 }, summary);
+            // Two header rows (titles, units), then one row per dataset.
+            Assert.Equal(2 + 8, File.ReadAllLines(Folder + "\\CAST1.txt").Length);
+            Assert.Equal(2 + 16, File.ReadAllLines(Folder + "\\CAST3.txt").Length);
+            Assert.StartsWith("Date\tTime\tPres\tTemp\tCond\tSal\tSndVel", File.ReadAllLines(Folder + "\\CAST3.txt")[0]);
+            Assert.False(File.Exists(Folder + "\\CAST2.txt"));
+        }
+
+        [Fact]
+        public void StopEndsTheUploadWithoutDatasets()
+        {
+            Connect(probe.Port);
+            List<DeviceCastStatusData> casts = ReadCasts();
+            bool? uploaded = null;
+            Action stop = null;
+            stop = Main.SendDownloads(MainViewModel.BuildUploadCommands(Folder, "CAST", new[] { casts[2], casts[0] }, new Dictionary<int, List<string>>(), false, false, false),
+                (cast, ok) => { if (cast.CastDatasetReceived == 2) stop(); }, (total, done, failed) => { }, ok => uploaded = ok);
+            StandIn.Until(() => uploaded.HasValue, "the end of the upload");
+            Assert.False(uploaded);
+            // The header was written before the download; no dataset follows it, nor a later cast.
+            Assert.Equal(2, File.ReadAllLines(Folder + "\\CAST3.txt").Length);
+            Assert.False(File.Exists(Folder + "\\CAST1.txt"));
+            Assert.Contains("<- SO", probe.Log);
+        }
+
+        [Fact]
+        public void ProgramsTheSvpProfilerAndAllowsHighSpeedByFirmware()
+        {
+            Connect(probe.Port);
+            Assert.True(Main.ProgramSvpProfiler(1, 100, 0.5, false, true));
+            probe.WaitLog(l => l == "<- SV 1.0 100.0 0.5 0 1", 1, "the profiler program at the probe");
+
+            CTDAutonomy row = MainViewModel.FindAutonomyProbe(Path.Combine(AppContext.BaseDirectory, "Configuration", "AUTONOMYPROBELIST.txt"), "STANDIN");
+            Assert.True(MainViewModel.HighSpeedAllowed(row, "1.08", 9600));
+            Assert.False(MainViewModel.HighSpeedAllowed(row, "1.04", 9600));
+            Assert.False(MainViewModel.HighSpeedAllowed(row, "1.08", 115200));
+        }
+
+        List<DeviceCastStatusData> ReadCasts()
+        {
+            List<DeviceCastStatusData> casts = null;
+            Main.ReadCastList(eAPPLICATIONCOMMAND.PROBEMEMORYSTATUS, eAPPLICATIONCOMMAND.CASTSTATUS, list => casts = list);
+            StandIn.Until(() => casts != null, "the cast list");
+            return casts;
+        }
+
+        [Fact]
         public void AutonomyFollowsTheShippedLists()
         {
             string folder = Path.Combine(AppContext.BaseDirectory, "Configuration");

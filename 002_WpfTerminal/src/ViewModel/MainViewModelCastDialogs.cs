@@ -379,7 +379,7 @@ namespace WpfTerminal.ViewModel
         /// the probe still holds (a deleted cast answers ER 052 and is left out). A failed cast
         /// status clears the rest, so read then gets the casts read so far.
         /// </summary>
-        private void ReadCastList(eAPPLICATIONCOMMAND memoryStatus, eAPPLICATIONCOMMAND castStatus, Action<List<DeviceCastStatusData>> read)
+        public void ReadCastList(eAPPLICATIONCOMMAND memoryStatus, eAPPLICATIONCOMMAND castStatus, Action<List<DeviceCastStatusData>> read)
         {
             List<DeviceCastStatusData> casts = new List<DeviceCastStatusData>();
             Action<object, string, ERROR> end = (results, answer, error) => read(casts);

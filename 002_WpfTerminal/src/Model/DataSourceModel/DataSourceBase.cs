@@ -627,7 +627,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     else
                                                     {
                                                         cntRetry++;
-                                                        CommandQueue.Clear();
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.STOPCAST, null);
                                                         WaitProbeStop();
                                                         // The restart resumes at CastDatasetReceived + 1, so
@@ -815,7 +814,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     else
                                                     {
                                                         cntRetry++;
-                                                        CommandQueue.Clear();
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.STOPCAST, null);
                                                         WaitProbeStop();
                                                         DeviceCastDatasetCommandParameter newCommandParameter = new DeviceCastDatasetCommandParameter(
@@ -981,7 +979,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                         else
                                                         {
                                                             cntRetry++;
-                                                            CommandQueue.Clear();
                                                             SendDeviceCommand(eAPPLICATIONCOMMAND.STOPCAST, null);
                                                             WaitProbeStop();
                                                             DeviceCastDatasetCommandParameter newCommandParameter = new DeviceCastDatasetCommandParameter(
