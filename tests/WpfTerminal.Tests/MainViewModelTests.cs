@@ -290,4 +290,49 @@ namespace WpfTerminal.Tests
 
         #endregion // Dialogs
     }
+
+    /// <summary>
+    /// The dialogs' error paths: a probe that refuses a program, datasets the reception test
+    /// finds broken.
+    /// </summary>
+    public sealed class MainViewModelErrorTests : MainViewModelTestBase, IClassFixture<FaultyStandIn>
+    {
+        readonly FaultyStandIn probe;
+
+        public MainViewModelErrorTests(FaultyStandIn probe)
+        {
+            this.probe = probe;
+        }
+
+        [Fact]
+        public void ARefusedProgramLeavesTheFlagDown()
+        {
+            Connect(probe.Port);
+            MainViewModel.ProgramUnattendedOK = true;
+            Main.ProgramUnattendedCast("ok", "error", new CommandObject(eAPPLICATIONCOMMAND.TIMEDACQUISITION, "13:30:00 00:10:00 1 2000 1"));
+            Assert.False(MainViewModel.ProgramUnattendedOK);
+            Assert.Equal("error", Messages.Messages.Single());
+        }
+
+        [Fact]
+        public void ReceptionTestChecksTheDatasetChecksum()
+        {
+            using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", probe.Port))
+            using (StreamReader reader = new StreamReader(client.GetStream()))
+            {
+                client.GetStream().Write(new byte[] { 0x14 });
+                Assert.Equal("ER 000", reader.ReadLine());
+                client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("CD 1 1\n"));
+                // The reception test takes lines up to "\n", keeping the "\r".
+                string line = reader.ReadLine() + "\r";
+                Assert.True(MainViewModel.CastDatasetChecksumOK(line), line);
+                Assert.False(MainViewModel.CastDatasetChecksumOK(line.Replace(" 1.", " 2.")));
+                // Cast 2 dataset 5 comes with a broken checksum the first time.
+                client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("SO\nCD 2 5\n"));
+                line = reader.ReadLine() + "\r";
+                while (!line.StartsWith("CD 2")) line = reader.ReadLine() + "\r";
+                Assert.False(MainViewModel.CastDatasetChecksumOK(line), line);
+            }
+        }
+    }
 }

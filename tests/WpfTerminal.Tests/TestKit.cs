@@ -122,10 +122,10 @@ namespace WpfTerminal.Tests
         }
     }
 
-    /// <summary>Answers FR with an error and sends dataset 5 of cast 2 with a bad checksum once.</summary>
+    /// <summary>Answers FR and TA with an error and sends dataset 5 of cast 2 with a bad checksum once.</summary>
     public sealed class FaultyStandIn : StandIn
     {
-        public FaultyStandIn() : base("--fail", "FR", "--badsum", "2:5")
+        public FaultyStandIn() : base("--fail", "FR", "--fail", "TA", "--badsum", "2:5")
         {
         }
     }

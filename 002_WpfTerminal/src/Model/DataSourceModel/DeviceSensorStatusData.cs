@@ -186,8 +186,8 @@ namespace WpfTerminal.Model.DataSourceModel
             // Text that is not "dd-MM-yyyy HH:mm:ss" makes DateTime.ParseExact throw.
             if (startingPoint >= 0)
             {
-                // DateTime.Parse uses the current culture, so how the date is read depends on the
-                // machine's regional settings.
+                // The probe writes the date as dd-MM-yyyy whatever the machine's regional settings,
+                // so it is read with that fixed format.
                 DateTime TempProbeReply = DateTime.ParseExact(probeReply.Substring(startingPoint).Trim(new char[] { '\r', '\n' }), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 yearDay = string.Format("{0:yyyy}-{1:D3}", TempProbeReply, TempProbeReply.DayOfYear);
                 time = TempProbeReply.ToString("HH:mm:ss");
