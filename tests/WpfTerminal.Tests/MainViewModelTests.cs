@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using WpfTerminal.Constants;
 using WpfTerminal.Dialogs.MessageDialogService;
+using WpfTerminal.Helpers;
 using WpfTerminal.Model.DataModel;
 using WpfTerminal.Model.DataSourceModel;
 using WpfTerminal.Properties;
@@ -250,7 +251,7 @@ namespace WpfTerminal.Tests
             // The header was written before the download; no dataset follows it, nor a later cast.
             Assert.Equal(2, File.ReadAllLines(Folder + "\\CAST3.txt").Length);
             Assert.False(File.Exists(Folder + "\\CAST1.txt"));
-            Assert.Contains("<- SO", probe.Log);
+            probe.WaitLog(l => l == "<- SO", 1, "the stop at the probe");
         }
 
         [Fact]
@@ -312,6 +313,19 @@ namespace WpfTerminal.Tests
             Main.ProgramUnattendedCast("ok", "error", new CommandObject(eAPPLICATIONCOMMAND.TIMEDACQUISITION, "13:30:00 00:10:00 1 2000 1"));
             Assert.False(MainViewModel.ProgramUnattendedOK);
             Assert.Equal("error", Messages.Messages.Single());
+        }
+
+        [Fact]
+        public void AFailedCommandEndsTheCommandsQueuedBehindIt()
+        {
+            Connect(probe.Port);
+            ERROR? serialNumber = null;
+            Main.SendCommandSequence((results, answer, error) => serialNumber = error,
+                new CommandObject(eAPPLICATIONCOMMAND.FIRMWARERELEASE, null), new CommandObject(eAPPLICATIONCOMMAND.PROBESERIALNUMBER, null));
+            // SN was queued behind the refused FR: the engine dropped it, and its sender hears so.
+            StandIn.Until(() => serialNumber.HasValue, "the end of the sequence");
+            Assert.Equal(ERROR.COMMAND_ERROR, serialNumber);
+            Assert.DoesNotContain("<- SN", probe.Log);
         }
 
         [Fact]

@@ -523,6 +523,18 @@ namespace WpfTerminal.ViewModel
             pending.Error = error;
             pending.Done.Set();
             DataSourceBase source = _dataSource;
+            // A failed command clears the engine's queue (but in the telemetry test and the high
+            // speed download): the commands sent after it end with it.
+            List<PendingCommand> cleared = new List<PendingCommand>();
+            if (error != ERROR.NO_ERROR && source != null && source.IsEmptyCommandQueue())
+            {
+                lock (_pendingCommands)
+                {
+                    cleared.AddRange(_pendingCommands);
+                    _pendingCommands.Clear();
+                }
+                cleared.ForEach(p => p.Done.Set());
+            }
             RunOnUI(() =>
             {
                 if (source != null)
@@ -532,6 +544,10 @@ namespace WpfTerminal.ViewModel
                 if (pending.Completed != null)
                 {
                     pending.Completed(pending.Results, sourceData as string, error);
+                }
+                foreach (PendingCommand command in cleared.Where(p => p.Completed != null))
+                {
+                    command.Completed(null, string.Empty, ERROR.COMMAND_ERROR);
                 }
             });
         }

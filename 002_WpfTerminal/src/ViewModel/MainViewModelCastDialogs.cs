@@ -36,11 +36,12 @@ namespace WpfTerminal.ViewModel
                 UploadCastData data = configuration.UploadCast;
                 int baudRate;
                 int.TryParse(configuration.SerialPort.Baudrate, out baudRate);
-                vm.TargetFolder = data.TargetFolder;
+                vm.TargetFolder = DefaultFolder(data.TargetFolder);
                 vm.CastName = data.CastName;
                 vm.RAWDataIsEnabled = data.RAWData;
                 vm.CSVIsEnabled = data.CSV;
-                vm.HighSpeedIsVisible = vm.HighSpeedIsEditable = HighSpeedAllowed(probe, FirmwareVersion, baudRate);
+                // High speed changes the serial port's baud rate: a socket has none.
+                vm.HighSpeedIsVisible = vm.HighSpeedIsEditable = configuration.PortType != CONSTANTS.CONFIGURATION_COMMPORT_SOCKETTYPE && HighSpeedAllowed(probe, FirmwareVersion, baudRate);
                 vm.HighSpeedIsEnabled = vm.HighSpeedIsVisible && data.HighSpeed;
                 vm.SetMemoryCastStatus(casts);
                 Action stop = null;
@@ -145,7 +146,7 @@ namespace WpfTerminal.ViewModel
             IdentifyProbe(probe => ReadCastList(eAPPLICATIONCOMMAND.PROBEMEMORYSTATUSCHART, eAPPLICATIONCOMMAND.CASTSTATUSCHART, casts =>
             {
                 ChartCastViewModel vm = new ChartCastViewModel(Resources.CHARTCAST_TITLE, string.Empty);
-                vm.TargetFolder = configuration.ChartCastData.TargetFolder;
+                vm.TargetFolder = DefaultFolder(configuration.ChartCastData.TargetFolder);
                 vm.TxtFileName = configuration.ChartCastData.TxtFileName;
                 vm.CloseBtnIsEnabled = true;
                 vm.SetMemoryCastStatus(casts);
@@ -239,7 +240,7 @@ namespace WpfTerminal.ViewModel
             {
                 SVPProfilerViewModel vm = new SVPProfilerViewModel(Resources.SVPPROFILEVIEW_TITLE, string.Empty);
                 SVPProfilerData data = configuration.SVPProfilerData;
-                vm.TargetFolder = data.TargetFolder;
+                vm.TargetFolder = DefaultFolder(data.TargetFolder);
                 vm.CastName = data.CastName;
                 vm.PressureStart = data.PressureStart;
                 vm.PressureStop = data.PressureStop;
@@ -375,6 +376,15 @@ namespace WpfTerminal.ViewModel
         #region Cast List and Downloads
 
         /// <summary>
+        /// The folder the casts are written to: the program's folder while none is chosen (an
+        /// empty folder would put the files at the root of the drive).
+        /// </summary>
+        private static string DefaultFolder(string folder)
+        {
+            return string.IsNullOrEmpty(folder) ? AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\') : folder;
+        }
+
+        /// <summary>
         /// Asks the memory status, then the status of each used cast, and hands read the casts
         /// the probe still holds (a deleted cast answers ER 052 and is left out). A failed cast
         /// status clears the rest, so read then gets the casts read so far.
@@ -444,15 +454,6 @@ namespace WpfTerminal.ViewModel
                     done(uploaded == casts);
                 }
             };
-            Action<object, string, ERROR> check = (results, answer, error) =>
-            {
-                if (error != ERROR.NO_ERROR && !highSpeed)
-                {
-                    failed = casts - uploaded;
-                    summary(casts, uploaded, failed);
-                    end(results, answer, error);
-                }
-            };
             Action close = () =>
             {
                 if (!closed)
@@ -462,6 +463,17 @@ namespace WpfTerminal.ViewModel
                     {
                         SendCommand(command, command.Command == eAPPLICATIONCOMMAND.VERBOSE ? end : null);
                     }
+                }
+            };
+            Action<object, string, ERROR> check = (results, answer, error) =>
+            {
+                if (error != ERROR.NO_ERROR && !highSpeed)
+                {
+                    failed = casts - uploaded;
+                    summary(casts, uploaded, failed);
+                    end(results, answer, error);
+                    // The failure cleared the queue, VERBOSE too: the probe is put back in verbose.
+                    close();
                 }
             };
             summary(casts, 0, 0);

@@ -612,11 +612,11 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     }
                                                     // Reached when a "CD" line fails its checksum or
                                                     // cannot be parsed. The download gives up with "ER
-                                                    // 011" only when the start index is past the count
-                                                    // received and the retries reach the configured
-                                                    // limit. Otherwise the probe is stopped and the
-                                                    // download is requested again from the next dataset.
-                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                    // 011" when the retries since the last good dataset
+                                                    // reach the configured limit. Otherwise the probe is
+                                                    // stopped and the download is requested again from
+                                                    // the next dataset.
+                                                    if (cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -678,7 +678,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     // first.
                                                     cntRetry++;
 
-                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
+                                                    if (cntRetry >= 100)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -803,7 +803,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             continue;
                                                         }
                                                     }
-                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                    if (cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -848,7 +848,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                 {
                                                     cntRetry++;
 
-                                                    if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
+                                                    if (cntRetry >= 100)
                                                     {
                                                         stopRetrieveCastDataset = true;
                                                         commandResult = "ER 011";
@@ -968,7 +968,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 continue;
                                                             }
                                                         }
-                                                        if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
+                                                        if (cntRetry >= MainViewModel.configuration.AdvancedSettings.RepeatCommandRetry)
                                                         {
                                                             stopRetrieveCastDataset = true;
                                                             commandResult = "ER 011";
@@ -1044,7 +1044,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                     {
                                                         cntRetry++;
 
-                                                        if (para.CastDatasetCount > para.CastDatasetReceived && cntRetry >= 100)
+                                                        if (cntRetry >= 100)
                                                         {
                                                             stopRetrieveCastDataset = true;
                                                             commandResult = "ER 011";
@@ -1240,7 +1240,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         // empty or non-string parameter, and SendDeviceCommand then returns false.
                         if ((para is string) && ((para as string).Length > 0))
                         {
-                            byte[] keysToSend = Encoding.Default.GetBytes((string)para);
+                            byte[] keysToSend = Encoding.Latin1.GetBytes((string)para);
                             commandBytes.AddRange(keysToSend);
                         }
                         break;
