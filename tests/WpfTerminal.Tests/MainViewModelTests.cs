@@ -258,7 +258,9 @@ namespace WpfTerminal.Tests
         public void ProgramsTheSvpProfilerAndAllowsHighSpeedByFirmware()
         {
             Connect(probe.Port);
-            Assert.True(Main.ProgramSvpProfiler(1, 100, 0.5, false, true));
+            MainViewModel.ProgramUnattendedOK = false;
+            Main.ProgramUnattendedCast("ok", "error", new CommandObject(eAPPLICATIONCOMMAND.PROFILERSETSVP, MainViewModel.SvpProfilerParameters(1, 100, 0.5, false, true)));
+            Assert.True(MainViewModel.ProgramUnattendedOK);
             probe.WaitLog(l => l == "<- SV 1.0 100.0 0.5 0 1", 1, "the profiler program at the probe");
 
             CTDAutonomy row = MainViewModel.FindAutonomyProbe(Path.Combine(AppContext.BaseDirectory, "Configuration", "AUTONOMYPROBELIST.txt"), "STANDIN");

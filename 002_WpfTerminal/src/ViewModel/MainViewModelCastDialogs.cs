@@ -8,7 +8,6 @@ using LiveCharts.Defaults;
 using LiveCharts.Geared;
 using WpfTerminal.Constants;
 using WpfTerminal.Dialogs.ChartCast;
-using WpfTerminal.Dialogs.MessageDialogService;
 using WpfTerminal.Dialogs.SVPProfiler;
 using WpfTerminal.Dialogs.UploadCast;
 using WpfTerminal.Helpers;
@@ -207,21 +206,14 @@ namespace WpfTerminal.ViewModel
         /// </summary>
         public static List<string> ChartSeriesTitles(string sensorStatusAnswer, Dictionary<int, List<string>> sensorCodes)
         {
-            List<string> titles = new List<string>();
             string flag = CONSTANTS.PROBESENSORSTATUSCOMMAND + CONSTANTS.SPACE_STRING;
             int start = sensorStatusAnswer == null ? -1 : sensorStatusAnswer.LastIndexOf(flag);
             if (start < 0)
             {
-                return titles;
+                return new List<string>();
             }
             string line = sensorStatusAnswer.Substring(start + flag.Length).Split('\r', '\n')[0];
-            foreach (string code in line.Split(new[] { CONSTANTS.SPACE_CHAR }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                int number;
-                List<string> sensor;
-                titles.Add(int.TryParse(code, out number) && sensorCodes.TryGetValue(number, out sensor) ? sensor[0] : code);
-            }
-            return titles;
+            return SensorNames(line.Split(new[] { CONSTANTS.SPACE_CHAR }, StringSplitOptions.RemoveEmptyEntries), sensorCodes);
         }
 
         public void SaveChartCast(string targetFolder, string txtFileName)
@@ -288,9 +280,9 @@ namespace WpfTerminal.ViewModel
                 // is true.
                 vm.SetClicked += (sender, e) =>
                 {
-                    bool ok = ProgramSvpProfiler(vm.PressureStart, vm.PressureStop, vm.PressureStep, vm.UpwardProfiling, vm.DownwardProfiling);
-                    ShowMessage(ok ? Resources.SVPPROFILEVIEW_PROGRAMOK : Resources.SVPPROFILEVIEW_PROGRAMERROR, MessageBoxButton.OK, ok ? MessageBoxIcon.Information : MessageBoxIcon.Error);
-                    if (ok)
+                    ProgramUnattendedCast(Resources.SVPPROFILEVIEW_PROGRAMOK, Resources.SVPPROFILEVIEW_PROGRAMERROR, new CommandObject(eAPPLICATIONCOMMAND.PROFILERSETSVP,
+                        SvpProfilerParameters(vm.PressureStart, vm.PressureStop, vm.PressureStep, vm.UpwardProfiling, vm.DownwardProfiling)));
+                    if (ProgramUnattendedOK)
                     {
                         save();
                     }
@@ -324,20 +316,6 @@ namespace WpfTerminal.ViewModel
                 pressureStep.ToString(CONSTANTS.SVPDIGITFORMAT, CultureInfo.InvariantCulture),
                 upward ? "1" : "0",
                 downward ? "1" : "0");
-        }
-
-        /// <summary>
-        /// Sends the profiler program (PROFILERSETSVP) and waits for the probe's answer, so
-        /// ProgramUnattendedOK holds it when this returns.
-        /// </summary>
-        public bool ProgramSvpProfiler(double pressureStart, double pressureStop, double pressureStep, bool upward, bool downward)
-        {
-            object results;
-            ProgramUnattendedOK = false;
-            SendCommand(new CommandObject(eAPPLICATIONCOMMAND.NOVERBOSE, null));
-            SendCommandAndWait(new CommandObject(eAPPLICATIONCOMMAND.PROFILERSETSVP, SvpProfilerParameters(pressureStart, pressureStop, pressureStep, upward, downward)), out results);
-            SendCommand(new CommandObject(eAPPLICATIONCOMMAND.VERBOSE, null));
-            return ProgramUnattendedOK;
         }
 
         /// <summary>
@@ -407,10 +385,6 @@ namespace WpfTerminal.ViewModel
                         if (cast != null && cast.CastIndex.Length > 0)
                         {
                             casts.Add(cast);
-                        }
-                        else if (castError != ERROR.NO_ERROR)
-                        {
-                            end(castResults, castAnswer, castError);
                         }
                     });
                 }

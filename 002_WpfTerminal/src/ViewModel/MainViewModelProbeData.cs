@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using WpfTerminal.Constants;
 using WpfTerminal.Dialogs.MessageDialogService;
-using WpfTerminal.Helpers;
 using WpfTerminal.Model.DataModel;
 using WpfTerminal.Model.DataSourceModel;
 using WpfTerminal.Properties;
@@ -61,16 +60,6 @@ namespace WpfTerminal.ViewModel
         /// </summary>
         public void IdentifyProbe(Action<CTDAutonomy> identified)
         {
-            // A failed command clears the rest of the queue, so the first failure ends it too.
-            bool done = false;
-            Action<ERROR> finish = error =>
-            {
-                if (!done && identified != null)
-                {
-                    done = true;
-                    identified(error == ERROR.NO_ERROR || ProbeModel.Length > 0 ? FindAutonomyProbe(CONSTANTS.AUTONOMYPROBEFILENAME, ProbeModel) : null);
-                }
-            };
             ProbeModel = string.Empty;
             SendCommand(new CommandObject(eAPPLICATIONCOMMAND.NOVERBOSE, null));
             SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PROBEIDENTIFY, null), (results, answer, error) =>
@@ -81,30 +70,25 @@ namespace WpfTerminal.ViewModel
                     ProbeModel = identification.DeviceType.Trim();
                     ProbeIdentity = identification.DeviceType + " " + identification.DeviceHwRevision;
                 }
-                else
-                {
-                    finish(ERROR.COMMAND_ERROR);
-                }
             });
             SendCommand(new CommandObject(eAPPLICATIONCOMMAND.FIRMWARERELEASE, null), (results, answer, error) =>
             {
                 FirmwareReleaseData firmware = results as FirmwareReleaseData;
                 FirmwareVersion = firmware != null ? firmware.Version.Trim() : string.Empty;
-                if (error != ERROR.NO_ERROR)
-                {
-                    finish(error);
-                }
             });
             SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PROBESERIALNUMBER, null), (results, answer, error) =>
             {
                 DeviceSerialNumberData serial = results as DeviceSerialNumberData;
                 SerialNumber = serial != null ? serial.SerialNumber.Trim() : string.Empty;
-                if (error != ERROR.NO_ERROR)
+            });
+            // VERBOSE completes last, also when a failure before it dropped it (with an error).
+            SendCommand(new CommandObject(eAPPLICATIONCOMMAND.VERBOSE, null), (results, answer, error) =>
+            {
+                if (identified != null)
                 {
-                    finish(error);
+                    identified(ProbeModel.Length > 0 ? FindAutonomyProbe(CONSTANTS.AUTONOMYPROBEFILENAME, ProbeModel) : null);
                 }
             });
-            SendCommand(new CommandObject(eAPPLICATIONCOMMAND.VERBOSE, null), (results, answer, error) => finish(ERROR.NO_ERROR));
         }
 
         /// <summary>

@@ -53,8 +53,8 @@ namespace WpfTerminal.ViewModel
         #region Status Info
 
         /// <summary>
-        /// Identifies the probe, then asks MS, SS and BS; the dialog opens when BS completes, or
-        /// when an earlier command fails (the engine then drops the rest of the batch).
+        /// Identifies the probe, then asks MS, SS and BS; the dialog opens when BS completes (with
+        /// an error when an earlier command failed and the engine dropped the rest).
         /// </summary>
         partial void OpenStatusInfo()
         {
@@ -68,13 +68,7 @@ namespace WpfTerminal.ViewModel
                 vm.BatteryTypes = ReadAutonomyBatteries(CONSTANTS.AUTONOMYBATTERYFILENAME).Select(b => b.Type).ToList();
                 Dictionary<int, List<string>> sensorCodes = row != null ? GetSensorCodes(row) : new Dictionary<int, List<string>>();
 
-                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.NOVERBOSE, null), (results, answer, error) =>
-                {
-                    if (error != ERROR.NO_ERROR)
-                    {
-                        Dialogs.ShowStatusInfoDialog(vm);
-                    }
-                });
+                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.NOVERBOSE, null));
                 SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PROBEMEMORYSTATUS, null), (results, answer, error) =>
                 {
                     DeviceMemoryStatusData memory = results as DeviceMemoryStatusData;
@@ -85,10 +79,6 @@ namespace WpfTerminal.ViewModel
                         vm.UsedCast = memory.UsedCast;
                         vm.FreeCast = memory.FreeCast;
                     }
-                    if (error != ERROR.NO_ERROR)
-                    {
-                        Dialogs.ShowStatusInfoDialog(vm);
-                    }
                 });
                 SendCommand(new CommandObject(eAPPLICATIONCOMMAND.SENSORSIDENTIFY, new DeviceSensorIdentifyCommandParameter(sensorCodes)), (results, answer, error) =>
                 {
@@ -96,10 +86,6 @@ namespace WpfTerminal.ViewModel
                     if (sensors != null)
                     {
                         vm.Sensors = SensorNames(sensors.DeviceSensorList, sensorCodes);
-                    }
-                    if (error != ERROR.NO_ERROR)
-                    {
-                        Dialogs.ShowStatusInfoDialog(vm);
                     }
                 });
                 SendCommand(new CommandObject(eAPPLICATIONCOMMAND.BATTERYSMART, null), (results, answer, error) =>
