@@ -68,6 +68,14 @@ namespace WpfTerminal.Tests
             Main.Connect();
         }
 
+        protected List<DeviceCastStatusData> ReadCasts()
+        {
+            List<DeviceCastStatusData> casts = null;
+            Main.ReadCastList(eAPPLICATIONCOMMAND.PROBEMEMORYSTATUS, eAPPLICATIONCOMMAND.CASTSTATUS, list => casts = list);
+            StandIn.Until(() => casts != null, "the cast list");
+            return casts;
+        }
+
         /// <summary>A shipped list of Configuration, where the program looks for it.</summary>
         protected static void UseShippedFile(string name)
         {
@@ -147,9 +155,14 @@ namespace WpfTerminal.Tests
         [Fact]
         public void RefusedConnectionShowsTheError()
         {
+            // A cleared serial port box, then a socket nobody listens on.
+            MainViewModel.configuration.PortType = CONSTANTS.CONFIGURATION_COMMPORT_SERIALTYPE;
+            MainViewModel.configuration.SerialPort = new SerialPortSetupData("", "9600", "8", "1", "NONE", "NONE", "FALSE");
+            Main.Connect();
+            Assert.Equal(APPLICATIONSTATUS.CONNECTION_ERROR, Main.ApplicationStatus);
             Connect(StandIn.FreePort());
             Assert.Equal(APPLICATIONSTATUS.CONNECTION_ERROR, Main.ApplicationStatus);
-            Assert.Equal(new[] { Resources.MESSAGEDIALOG_CONNECTDATASOURCEERROR }, Messages.Messages);
+            Assert.Equal(new[] { Resources.MESSAGEDIALOG_CONNECTDATASOURCEERROR, Resources.MESSAGEDIALOG_CONNECTDATASOURCEERROR }, Messages.Messages);
             Assert.Null(Main.DataSource);
         }
 
@@ -267,14 +280,6 @@ namespace WpfTerminal.Tests
             Assert.True(MainViewModel.HighSpeedAllowed(row, "1.08", 9600));
             Assert.False(MainViewModel.HighSpeedAllowed(row, "1.04", 9600));
             Assert.False(MainViewModel.HighSpeedAllowed(row, "1.08", 115200));
-        }
-
-        List<DeviceCastStatusData> ReadCasts()
-        {
-            List<DeviceCastStatusData> casts = null;
-            Main.ReadCastList(eAPPLICATIONCOMMAND.PROBEMEMORYSTATUS, eAPPLICATIONCOMMAND.CASTSTATUS, list => casts = list);
-            StandIn.Until(() => casts != null, "the cast list");
-            return casts;
         }
 
         [Fact]

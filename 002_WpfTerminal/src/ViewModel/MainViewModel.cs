@@ -230,7 +230,16 @@ namespace WpfTerminal.ViewModel
             }
             else
             {
-                source = new SerialPortObject(configuration.SerialPort);
+                try
+                {
+                    source = new SerialPortObject(configuration.SerialPort);
+                }
+                catch (ArgumentException)
+                {
+                    // An empty port name: refused as a port that does not open.
+                    OnConnectDataSource(null, ERROR.OPEN_CONNEXION_FAILED);
+                    return;
+                }
                 DtrStatus = configuration.SerialPort.DTRSignal == CONSTANTS.GENERALCONSTANT_TRUE ? Resources.DRT_ENABLE : Resources.DRT_DISABLE;
             }
             ApplicationStatus = APPLICATIONSTATUS.CONNECTING;
@@ -351,7 +360,20 @@ namespace WpfTerminal.ViewModel
         {
             if (!string.IsNullOrEmpty(keys))
             {
-                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, keys));
+                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, keys), ShowAnswer);
+            }
+        }
+
+        /// <summary>
+        /// A raw key's answer is the text the probe sent before the key went out: it goes to the
+        /// terminal.
+        /// </summary>
+        private void ShowAnswer(object results, string answer, ERROR error)
+        {
+            if (!string.IsNullOrEmpty(answer))
+            {
+                AppendTerminalText(answer);
+                OnTerminalText(answer);
             }
         }
 

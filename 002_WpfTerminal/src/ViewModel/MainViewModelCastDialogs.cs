@@ -60,7 +60,7 @@ namespace WpfTerminal.ViewModel
                         vm.SetUploadCastSummary,
                         ok =>
                         {
-                            DataSource.EnableHSDownalodMode(false, 0, 0);
+                            DataSource.EnableHSDownalodMode(false, probe.MaxBaudarteSupported, baudRate);
                             vm.StopBtnIsEnabled = false;
                             vm.CloseBtnIsEnabled = vm.SelectionIsEnabled = true;
                             vm.IsCastSelected = vm.SelectedItems.Count > 0;
@@ -410,7 +410,8 @@ namespace WpfTerminal.ViewModel
         /// parameters after each dataset and at its end, with false when that cast failed or was
         /// stopped; summary the casts to upload, uploaded and failed; done runs once at the end,
         /// with true when every cast was uploaded. Outside high speed a failed command clears the
-        /// rest of the batch. The returned action stops: it clears the queue and sends STOPCAST,
+        /// rest of the batch; in high speed only a download that gives up does. Either way the
+        /// closing commands are sent again. The returned action stops: it clears the queue and sends STOPCAST,
         /// which the running download takes at the head of the queue and ends without writing its
         /// file; then the closing commands are sent again.
         /// </summary>
@@ -420,6 +421,7 @@ namespace WpfTerminal.ViewModel
             int casts = commands.Count(c => c.Parameters is DeviceCastDatasetCommandParameter);
             int uploaded = 0, failed = 0;
             bool stopped = false, closed = false, finished = false;
+            Action close = null;
             Action<object, string, ERROR> end = (results, answer, error) =>
             {
                 if (!finished)
@@ -427,8 +429,14 @@ namespace WpfTerminal.ViewModel
                     finished = true;
                     done(uploaded == casts);
                 }
+                if (error != ERROR.NO_ERROR)
+                {
+                    // A failure cleared the queue, VERBOSE too (in high speed only a download that
+                    // gives up does): the probe is put back at its speed and in verbose.
+                    close();
+                }
             };
-            Action close = () =>
+            close = () =>
             {
                 if (!closed)
                 {
@@ -446,8 +454,6 @@ namespace WpfTerminal.ViewModel
                     failed = casts - uploaded;
                     summary(casts, uploaded, failed);
                     end(results, answer, error);
-                    // The failure cleared the queue, VERBOSE too: the probe is put back in verbose.
-                    close();
                 }
             };
             summary(casts, 0, 0);

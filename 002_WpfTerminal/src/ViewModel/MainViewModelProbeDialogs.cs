@@ -227,11 +227,7 @@ namespace WpfTerminal.ViewModel
                 string chunk = chunks[index++];
                 SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, chunk), (results, answer, error) =>
                 {
-                    if (!string.IsNullOrEmpty(answer))
-                    {
-                        AppendTerminalText(answer);
-                        OnTerminalText(answer);
-                    }
+                    ShowAnswer(results, answer, error);
                     if (error != ERROR.NO_ERROR)
                     {
                         failed();

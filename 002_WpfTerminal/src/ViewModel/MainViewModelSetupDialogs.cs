@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Media;
@@ -194,7 +195,16 @@ namespace WpfTerminal.ViewModel
             {
                 _captureToLogWriter.Dispose();
             }
-            _captureToLogWriter = new StreamWriter(fileName, append);
+            _captureToLogWriter = null;
+            try
+            {
+                _captureToLogWriter = new StreamWriter(fileName, append);
+            }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message, MessageBoxButton.OK, MessageBoxIcon.Error);
+                return;
+            }
             CommandInfo = append ? Resources.CAPTURETOLOG_STATUSAPPEND : Resources.CAPTURETOLOG_STATUSCREATE;
         }
 
