@@ -515,7 +515,7 @@ namespace WpfTerminal.ViewModel
 
         /// <summary>
         /// What PRESSEDKEY sends for a block: its bytes, one character each. The raw-key path
-        /// writes the string with Encoding.Default, which keeps bytes below 0x80 as they are.
+        /// writes the string with Latin1, which keeps every byte as it is.
         /// </summary>
         public static string MemBlockText(MemBlock block)
         {

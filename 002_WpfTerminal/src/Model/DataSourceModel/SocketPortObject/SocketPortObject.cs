@@ -100,8 +100,8 @@ namespace WpfTerminal.Model.DataSourceModel.SocketPortObject
                     byte[] data = new byte[1];
                     do
                     {
-                        // Read returns 0 once the peer closes, so the outer loop keeps calling it
-                        // until a newline or a timeout exception.
+                        // Read returns 0 once the peer closes: a line cut short by that throws,
+                        // as a timeout does.
                         while (stream.Read(data, 0, 1) > 0)
                         {
                             // Each byte is mapped straight to a char, so only single-byte text is
