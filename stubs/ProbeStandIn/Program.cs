@@ -1,5 +1,6 @@
 // Stand-in for the probe (a device): answers the terminal's probe commands (the codes of
-// CONSTANTS) with replies that DataSourceBase's parsers accept, and holds a small memory of casts it can download.
+// CONSTANTS) with replies that DataSourceBase's parsers accept, and holds a small memory of
+// casts it can download.
 // Usage: ProbeStandIn <tcpPort> [serialDevicePath] [--fail <CODE>]... [--badsum <cast>:<dataset>]...
 //   tcpPort           served on 127.0.0.1 only, one client at a time, one after another.
 //   serialDevicePath  also served as a byte stream (e.g. one end of a socat pty pair, raw,echo=0).

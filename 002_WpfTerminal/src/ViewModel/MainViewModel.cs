@@ -360,20 +360,20 @@ namespace WpfTerminal.ViewModel
         {
             if (!string.IsNullOrEmpty(keys))
             {
-                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, keys), ShowAnswer);
+                // A raw key's answer is the text the probe sent before the key went out.
+                SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, keys), (results, answer, error) => ShowText(answer));
             }
         }
 
         /// <summary>
-        /// A raw key's answer is the text the probe sent before the key went out: it goes to the
-        /// terminal.
+        /// Text from the probe goes to the terminal and to whoever listens for it.
         /// </summary>
-        private void ShowAnswer(object results, string answer, ERROR error)
+        private void ShowText(string text)
         {
-            if (!string.IsNullOrEmpty(answer))
+            if (!string.IsNullOrEmpty(text))
             {
-                AppendTerminalText(answer);
-                OnTerminalText(answer);
+                AppendTerminalText(text);
+                OnTerminalText(text);
             }
         }
 
@@ -519,7 +519,7 @@ namespace WpfTerminal.ViewModel
                 string text = sourceData as string;
                 if (!string.IsNullOrEmpty(text))
                 {
-                    RunOnUI(() => { AppendTerminalText(text); OnTerminalText(text); });
+                    RunOnUI(() => ShowText(text));
                 }
                 else if (dataSource.DataSourceCommand != null)
                 {

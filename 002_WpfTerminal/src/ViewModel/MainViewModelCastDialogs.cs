@@ -410,10 +410,10 @@ namespace WpfTerminal.ViewModel
         /// parameters after each dataset and at its end, with false when that cast failed or was
         /// stopped; summary the casts to upload, uploaded and failed; done runs once at the end,
         /// with true when every cast was uploaded. Outside high speed a failed command clears the
-        /// rest of the batch; in high speed only a download that gives up does. Either way the
-        /// closing commands are sent again. The returned action stops: it clears the queue and sends STOPCAST,
-        /// which the running download takes at the head of the queue and ends without writing its
-        /// file; then the closing commands are sent again.
+        /// rest of the batch, in high speed only a download that gives up does; then the closing
+        /// commands are sent again. The returned action stops: it clears the queue and sends
+        /// STOPCAST, which the running download takes at the head of the queue and ends without
+        /// writing its file; then the closing commands are sent again too.
         /// </summary>
         public Action SendDownloads(List<CommandObject> commands, Action<DeviceCastDatasetCommandParameter, bool> progress, Action<int, int, int> summary, Action<bool> done)
         {

@@ -227,7 +227,7 @@ namespace WpfTerminal.ViewModel
                 string chunk = chunks[index++];
                 SendCommand(new CommandObject(eAPPLICATIONCOMMAND.PRESSEDKEY, chunk), (results, answer, error) =>
                 {
-                    ShowAnswer(results, answer, error);
+                    ShowText(answer);
                     if (error != ERROR.NO_ERROR)
                     {
                         failed();
