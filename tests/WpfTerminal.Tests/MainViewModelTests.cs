@@ -296,6 +296,22 @@ namespace WpfTerminal.Tests
             Assert.Equal(new List<string> { "SndVel", "[m/s]" }, MainViewModel.ReadSensorCodes(Path.Combine(folder, probe.ParametersFileName))[16]);
         }
 
+        [Fact]
+        public void UnattendedAutonomyLastsTheProbesRemainingCapacity()
+        {
+            Connect(probe.Port);
+            UseShippedFile("AUTONOMYSENSORLIST.txt");
+            CTDAutonomy row = MainViewModel.FindAutonomyProbe(Path.Combine(AppContext.BaseDirectory, "Configuration", "AUTONOMYPROBELIST.txt"), "STANDIN");
+            string[] battery = null;
+            string autonomy = null;
+            Main.UnattendedCastAutonomy(row, new List<int> { 0, 16 }, 0, 1, 1, texts => battery = texts, text => autonomy = text);
+            StandIn.Until(() => autonomy != null, "the autonomy");
+            // The stand-in's BS: 95 % charge, 2800 mAh left; on all the time the probe draws 152.5 mA.
+            Assert.Equal(new[] { "95 %", "2800 mAh" }, battery.Take(2));
+            double hours = 2800 / 152.5;
+            Assert.Equal(hours.ToString("0.00") + " hours (" + (hours / 24).ToString("0.00") + " days)", autonomy);
+        }
+
         #endregion // Dialogs
     }
 

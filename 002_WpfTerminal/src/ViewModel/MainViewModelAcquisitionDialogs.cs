@@ -116,9 +116,13 @@ namespace WpfTerminal.ViewModel
             // runs the probe, its sensors and every extra accessory without pause.
             double accessories = new[] { CONSTANTS.CURRENTUVANTIFOULING, CONSTANTS.CURRENTANTIFOULING, CONSTANTS.CURRENTCTSENSORPUMP,
                 CONSTANTS.CURRENTDATATELEMETRY, CONSTANTS.CURRENTWIRELESSMODULE }.Sum(ToDouble);
-            vm.CalcAutonomyTimedClicked += (s, e) => vm.BattAutonomyTimed = UnattendedCastAutonomy(vm, probe, sensorCodes, 0, vm.TimedNumSamples / sampleRate, Seconds(vm.TimedTimeInterval));
-            vm.CalcAutonomyBurstClicked += (s, e) => vm.BattAutonomyBurst = UnattendedCastAutonomy(vm, probe, sensorCodes, 0, vm.BurstNumSamples / vm.MeasureForSec, Seconds(vm.BurstTimeInterval));
-            vm.CalcAutonomyAllONClicked += (s, e) => vm.BattAutonomyAllON = UnattendedCastAutonomy(vm, probe, sensorCodes, accessories, 1, 1);
+            Action<string[]> battery = texts => { vm.BattCharge = texts[0]; vm.BattCapacity = texts[1]; };
+            vm.CalcAutonomyTimedClicked += (s, e) => UnattendedCastAutonomy(probe, sensorCodes, 0, vm.TimedNumSamples / sampleRate, Seconds(vm.TimedTimeInterval),
+                battery, autonomy => vm.BattAutonomyTimed = autonomy);
+            vm.CalcAutonomyBurstClicked += (s, e) => UnattendedCastAutonomy(probe, sensorCodes, 0, vm.BurstNumSamples / vm.MeasureForSec, Seconds(vm.BurstTimeInterval),
+                battery, autonomy => vm.BattAutonomyBurst = autonomy);
+            vm.CalcAutonomyAllONClicked += (s, e) => UnattendedCastAutonomy(probe, sensorCodes, accessories, 1, 1,
+                battery, autonomy => vm.BattAutonomyAllON = autonomy);
 
             if (Dialogs.ShowUnattendedCastDialog(vm) == DialogResult.Ok)
             {
@@ -141,21 +145,30 @@ namespace WpfTerminal.ViewModel
         }
 
         /// <summary>
-        /// Shows the autonomy of the first battery of the battery list (BattCapacity) at the mean
-        /// current of the probe (BattCharge), or UNATTENDEDCAST_BATTND without probe or battery.
+        /// Asks the probe for its battery (BATTERYSMART); on the answer, hands battery its state of
+        /// charge and remaining capacity as BatteryTexts writes them, and autonomy the hours and days
+        /// that capacity lasts at the mean current of the probe, or UNATTENDEDCAST_BATTND without
+        /// the probe's row or a battery answer.
         /// </summary>
-        private string UnattendedCastAutonomy(UnattendedCastViewModel vm, CTDAutonomy probe, List<int> sensorCodes, double accessories, double onTime, double interval)
+        public void UnattendedCastAutonomy(CTDAutonomy probe, List<int> sensorCodes, double accessories, double onTime, double interval,
+            Action<string[]> battery, Action<string> autonomy)
         {
-            Battery battery = ReadAutonomyBatteries(CONSTANTS.AUTONOMYBATTERYFILENAME).FirstOrDefault();
-            if (probe == null || battery == null)
+            double current = probe != null ? MeanCurrent(probe, ReadAutonomySensors(CONSTANTS.AUTONOMYSENSORFILENAME), sensorCodes, accessories, onTime, interval) : 0;
+            SendCommandSequence((results, answer, error) =>
             {
-                return Resources.UNATTENDEDCAST_BATTND;
-            }
-            double current = MeanCurrent(probe, ReadAutonomySensors(CONSTANTS.AUTONOMYSENSORFILENAME), sensorCodes, accessories, onTime, interval);
-            double hours = battery.Current / current;
-            vm.BattCapacity = battery.Type + " " + battery.Current + " " + Resources.BATTERYSTATUS_CAPUNIT;
-            vm.BattCharge = current.ToString(CONSTANTS.DIGITFORMAT) + " " + Resources.UNATTENDEDCAST_CURRENTUNIT;
-            return hours.ToString(CONSTANTS.DIGITFORMAT) + " " + Resources.UNATTENDEDCAST_HOURUNIT + " (" + (hours / 24).ToString(CONSTANTS.DIGITFORMAT) + " " + Resources.UNATTENDEDCAST_DAYUNIT + ")";
+                BatterySmartData data = results as BatterySmartData;
+                if (data != null)
+                {
+                    battery(BatteryTexts(data.StateOfCharge, data.RemainCapacity, current));
+                }
+                if (probe == null || data == null)
+                {
+                    autonomy(Resources.UNATTENDEDCAST_BATTND);
+                    return;
+                }
+                double hours = data.RemainCapacity / current;
+                autonomy(hours.ToString(CONSTANTS.DIGITFORMAT) + " " + Resources.UNATTENDEDCAST_HOURUNIT + " (" + (hours / 24).ToString(CONSTANTS.DIGITFORMAT) + " " + Resources.UNATTENDEDCAST_DAYUNIT + ")");
+            }, new CommandObject(eAPPLICATIONCOMMAND.BATTERYSMART, null));
         }
 
         private static UnattendedCastData UnattendedCastSettings(UnattendedCastViewModel vm)
