@@ -6,7 +6,7 @@ namespace CalriRen
         public enum Housing { _0, _50, _75, _100 }
 
         public string Model { get; }
-        public float Voltage { get; }
+        public float Voltage { get; set; }
         public float Current { get; }
         public string ProbeSupported { get; }
         public Housing Min_Housing { get; }

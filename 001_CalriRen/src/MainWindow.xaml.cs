@@ -118,11 +118,9 @@ namespace CalriRen
                         foreach (var item in file)
                         {
                             string[] lines = item.Split(',');
-                            // Rows are accepted with more than 2 fields but indexes up to 6 are
-                            // read; a short row throws IndexOutOfRangeException, and the catch
-                            // then aborts all remaining loading, including the probe and sensor
-                            // files.
-                            if (lines.Length > 2)
+                            // Indexes up to 6 are read, so a row needs all 7 fields; shorter rows
+                            // are skipped.
+                            if (lines.Length > 6)
                             {
                                 float _voltage, _current;
                                 BatteryModel.Housing min_housing;
@@ -162,7 +160,7 @@ namespace CalriRen
                         foreach (var item in file)
                         {
                             string[] lines = item.Split(',');
-                            if (lines.Length > 2)
+                            if (lines.Length > 5)
                             {
                                 float _standbyConsumption12V, _runConsumption12V, _standbyConsumption3V, _runConsumption3V;
                                 BatteryModel.Housing min_housing;
@@ -201,14 +199,12 @@ namespace CalriRen
                         foreach (var item in file)
                         {
                             string[] lines = item.Split(',');
-                            if (lines.Length > 2)
+                            if (lines.Length > 3)
                             {
                                 float _consumption;
                                 SensorPosition _position;
 
-                                // Sensor fields: model, consumption, position, supported probes; a
-                                // row with exactly 3 fields passes the length check and then
-                                // throws at lines[3].
+                                // Sensor fields: model, consumption, position, supported probes.
                                 if (float.TryParse(lines[1], out _consumption)
                                     && Enum.TryParse(lines[2], out _position))
                                 {
@@ -326,6 +322,10 @@ namespace CalriRen
                 txtStandbyAh.Text = null;
                 SelectedBatteryModel = null;
                 SelectedHousing = BatteryModel.Housing._0;
+                //HIDE UVLED ON TIME, THE NEW PROBE HAS NO UV SENSOR YET
+                lbUVOnTime.Visibility = System.Windows.Visibility.Hidden;
+                lbUVOnTimeUnit.Visibility = System.Windows.Visibility.Hidden;
+                txtUVOnTime.Visibility = System.Windows.Visibility.Hidden;
                 // Matches the three default sensors just added.
                 txtSensorCount.Text = "3";
             }
@@ -442,7 +442,7 @@ namespace CalriRen
                 }
 
                 // Only the Custom battery lets capacity and voltage be typed in. A typed voltage
-                // does not change the 12V/3V choice, which uses the stored Voltage.
+                // is stored in the Custom battery, so it makes the 12V/3V choice.
                 if (SelectedBatteryModel.Model == "Custom")
                 {
                     txtBattAh.IsReadOnly = false;
@@ -642,6 +642,7 @@ namespace CalriRen
 
                 //RESET THE INTERVAL
                 SelectedTimeInterval = 10;
+                txtIntervalMeas.Text = SelectedTimeInterval.ToString(ci);
 
                 //HIDE TIMES INTERVAL SET FOR CONTINUOUS ACQUISITION
                 if (SelectedAcquisition == AcquisitionTypes.Timed)
@@ -956,6 +957,13 @@ namespace CalriRen
                     float parsed_value;
                     if (float.TryParse(txt.Text.ToString(), out parsed_value))
                     {
+                        // The consumption is worked out again for the typed voltage; the typed
+                        // capacity and self discharge are kept.
+                        SelectedBatteryModel.Voltage = parsed_value;
+                        string capacity = txtBattAh.Text, selfDischarge = txtSelfDischarge.Text;
+                        lbBatteryList_SelectionChanged(lbBatteryList, null);
+                        txtBattAh.Text = capacity;
+                        txtSelfDischarge.Text = selfDischarge;
                         txtBattVdc.Text = parsed_value.ToString("#0.0", ci);
                     }
                     else
@@ -1078,8 +1086,9 @@ namespace CalriRen
         {
             //RESET ALL SELECTIONS
             lbSensorList.ItemsSource = new List<object>();
-            // The probe list selection is not cleared, so selecting the same probe again does not
-            // fire SelectionChanged; the acquisition settings are kept.
+            // The probe list selection is cleared, so selecting the same probe again fires
+            // SelectionChanged; the acquisition settings are kept.
+            lbProbeList.SelectedItem = null;
             SelectedProbeModel = null;
             txtProbeModel.Text = null;
             lbSensorAddedList.ItemsSource = new List<object>();
