@@ -1,13 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using WpfTerminal.Helpers;
 using WpfTerminal.Model.DataSourceModel;
 using Xunit;
 
 namespace WpfTerminal.Tests
 {
-    /// <summary>Error paths: no listener, a probe error reply, a dataset with a bad checksum.</summary>
+    /// <summary>Error paths: no listener, a line cut by a close, a probe error reply, a dataset with a bad checksum.</summary>
     public sealed class ErrorPathTests : EngineTestBase, IClassFixture<FaultyStandIn>
     {
         readonly FaultyStandIn probe;
@@ -21,6 +24,24 @@ namespace WpfTerminal.Tests
         public void ConnectingWhereNobodyListensFails()
         {
             Assert.Equal(ERROR.OPEN_CONNEXION_FAILED, ConnectTcp(StandIn.FreePort()));
+        }
+
+        [Fact]
+        public void APeerThatClosesMidLineFailsTheCommand()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Assert.Equal(ERROR.NO_ERROR, ConnectTcp(((IPEndPoint)listener.LocalEndpoint).Port));
+            using (TcpClient peer = listener.AcceptTcpClient())
+            {
+                Service.SendCommand(Cmd(eAPPLICATIONCOMMAND.FIRMWARERELEASE));
+                NetworkStream stream = peer.GetStream();
+                stream.ReadByte();
+                stream.Write(Encoding.ASCII.GetBytes("FR 1."), 0, 5);
+            }
+            listener.Stop();
+            // The read of the cut line throws instead of spinning on a closed stream.
+            Assert.Equal(ERROR.COMMAND_ERROR, Notes.Completion(eAPPLICATIONCOMMAND.FIRMWARERELEASE).Error);
         }
 
         [Fact]

@@ -43,13 +43,17 @@ namespace WpfTerminal.Helpers
             String firstDir = this.FolderName;
 
             dlg.SelectedPath = firstDir;
-            // The property is cleared before the dialog opens. After Cancel it stays empty instead
-            // of keeping the starting folder.
+            // The property is cleared before the dialog opens. After Cancel it gets the starting
+            // folder back.
             this.FolderName = "";
 
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 this.FolderName = dlg.SelectedPath;
+            }
+            else
+            {
+                this.FolderName = firstDir;
             }
         }
     }

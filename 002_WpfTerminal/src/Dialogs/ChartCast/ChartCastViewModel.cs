@@ -292,7 +292,7 @@ namespace WpfTerminal.Dialogs.ChartCast
         }
 
         /// <summary>
-        /// Filled only by SetMemoryCastStatus, which appends entries.
+        /// Filled only by SetMemoryCastStatus, which replaces the entries.
         /// </summary>
         public ObservableCollection<DeviceCastStatusData> DeviceMemoryCastStatusList { get; set; }
         /// <summary>
@@ -458,11 +458,12 @@ namespace WpfTerminal.Dialogs.ChartCast
         }
         /// <summary>
         /// Clearing the selection first raises the reset above, which disables Upload. Incoming
-        /// entries are appended to whatever the list already holds.
+        /// entries replace whatever the list already holds.
         /// </summary>
         public void SetMemoryCastStatus(List<DeviceCastStatusData> castStatusList)
         {
             SelectedItems.Clear();
+            DeviceMemoryCastStatusList.Clear();
             foreach (var item in castStatusList)
             {
                 DeviceMemoryCastStatusList.Add(item);

@@ -41,7 +41,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             TextBox tBox = sender as TextBox;
             double val = 0;
 
-            if (!double.TryParse(tBox.Text, out val))
+            if (!double.TryParse(tBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
             {
                 tBox.Text = "1";
                 return;
@@ -55,7 +55,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             TextBox tBox = sender as TextBox;
             double val = 0;
 
-            if (!double.TryParse(tBox.Text, out val))
+            if (!double.TryParse(tBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
             {
                 tBox.Text = "1";
                 return;
@@ -69,7 +69,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             TextBox tBox = sender as TextBox;
             double val = 0;
 
-            if (!double.TryParse(tBox.Text, out val))
+            if (!double.TryParse(tBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
             {
                 tBox.Text = "1";
                 return;

@@ -592,12 +592,13 @@ namespace WpfTerminal.Dialogs.SVPProfiler
 
         /// <summary>
         /// Clearing the selection first resets the upload figures through the selection handler.
-        /// Items are appended and existing entries stay, so passing the same list twice lists each
-        /// cast twice. A null list throws only after the selection is already cleared.
+        /// The given list replaces the entries already shown. A null list throws only after the
+        /// selection and the entries are already cleared.
         /// </summary>
         public void SetMemoryCastStatus(List<DeviceCastStatusData> castStatusList)
         {
             SelectedItems.Clear();
+            DeviceMemoryCastStatusList.Clear();
             foreach (var item in castStatusList)
             {
                 DeviceMemoryCastStatusList.Add(item);

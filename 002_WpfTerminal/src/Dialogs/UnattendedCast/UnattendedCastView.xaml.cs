@@ -141,10 +141,10 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         {
             var textBox = sender as TextBox;
             double d = default(double);
-            // This check parses with the current culture, but the value is then converted and
-            // formatted with the invariant culture. Invalid input resets to the default. Valid
+            // The check, the conversion and the formatting all use the invariant culture, which
+            // the text is shown in. Invalid input resets to the default. Valid
             // input is stored as its absolute value with two decimals, so "-2.5" becomes "2.50".
-            if (!double.TryParse(textBox.Text, out d))
+            if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1.0";
                 return;
@@ -159,7 +159,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
             double d = default(double);
 
             var VM = this.DataContext as UnattendedCastViewModel;
-            if (!double.TryParse(textBox.Text, out d))
+            if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "10";
                 return;
@@ -221,7 +221,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
             var textBox = sender as TextBox;
             double d = default(double);
             var VM = this.DataContext as UnattendedCastViewModel;
-            if (!double.TryParse(textBox.Text, out d))
+            if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1.0";
                 return;
@@ -336,9 +336,10 @@ namespace WpfTerminal.Dialogs.UnattendedCast
                 textBox.Text = "1";
                 return;
             }
-            // Samples per burst must be between 1 and 1024. If the number overflows an int, the
-            // conversion throws and the exception is not caught here.
-            if (Convert.ToInt32(textBox.Text, CultureInfo.InvariantCulture) < 1 || Convert.ToInt32(textBox.Text, CultureInfo.InvariantCulture) > 1024)
+            // Samples per burst must be between 1 and 1024. An empty field or a number too large
+            // for an int also resets to 1.
+            int samples;
+            if (!int.TryParse(textBox.Text, NumberStyles.None, CultureInfo.InvariantCulture, out samples) || samples < 1 || samples > 1024)
             {
                 textBox.Text = "1";
             }
@@ -461,7 +462,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
             var textBox = sender as TextBox;
             double d = default(double);
             var VM = this.DataContext as UnattendedCastViewModel;
-            if (!double.TryParse(textBox.Text, out d))
+            if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1";
                 return;
@@ -481,7 +482,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
             var textBox = sender as TextBox;
             double d = default(double);
             var VM = this.DataContext as UnattendedCastViewModel;
-            if (!double.TryParse(textBox.Text, out d))
+            if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1";
                 return;

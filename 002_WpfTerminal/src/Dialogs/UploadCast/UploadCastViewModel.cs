@@ -434,13 +434,14 @@ namespace WpfTerminal.Dialogs.UploadCast
          SetUploadCastSummary(0, 0, 0);
       }
       /// <summary>
-      /// Clearing the selection first raises CollectionChanged and resets progress. New entries are
-      /// appended to the existing list, which is not cleared here, so calling this twice lists
-      /// every cast twice. A null list throws only after the selection has been cleared.
+      /// Clearing the selection first raises CollectionChanged and resets progress. The given
+      /// list replaces the entries already shown. A null list throws only after the selection and
+      /// the entries have been cleared.
       /// </summary>
       public void SetMemoryCastStatus(List<DeviceCastStatusData> castStatusList)
       {
          SelectedItems.Clear();
+         DeviceMemoryCastStatusList.Clear();
 
          foreach (DeviceCastStatusData status in castStatusList)
          {

@@ -60,6 +60,7 @@ namespace WpfTerminal.Model.DataServiceProvider
             if (this._notifyObj != null)
             {
                 this._notifyObj.OnUnsubscribe();
+                this._notifyObj = null;
             }
         }
 

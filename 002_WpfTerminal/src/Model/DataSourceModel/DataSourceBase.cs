@@ -295,16 +295,21 @@ namespace WpfTerminal.Model.DataSourceModel
                             //this problem was occuring during telemetry test, causing the first device parameter not be set in advance. This prevents the clearing of the queue and looks ok for other devices
                             if (WorkingInTelemetryTest == false && HSDownalodMode == false)
                             {
-                                foreach (CommandObject command in CommandQueue)
+                                // Under the lock, so a command enqueued meanwhile neither breaks
+                                // the enumeration nor survives the clear.
+                                lock (_thisLock)
                                 {
-                                    if (command.Command == eAPPLICATIONCOMMAND.VERBOSE)
+                                    foreach (CommandObject command in CommandQueue)
                                     {
-                                        SendDeviceCommand(eAPPLICATIONCOMMAND.VERBOSE, null);
-                                        break;
+                                        if (command.Command == eAPPLICATIONCOMMAND.VERBOSE)
+                                        {
+                                            SendDeviceCommand(eAPPLICATIONCOMMAND.VERBOSE, null);
+                                            break;
+                                        }
                                     }
+                                    CommandQueue.Clear();
+                                    CmdInQueque = 0;
                                 }
-                                CommandQueue.Clear();
-                                CmdInQueque = 0;
                             }
 
                         }
@@ -313,11 +318,14 @@ namespace WpfTerminal.Model.DataSourceModel
                             cmdResult = ERROR.NO_ERROR;
                             cmdFromQueue.CommandResults = commandResults;
                             // CmdInQueque counts only successes down; the failure path resets it
-                            // to zero.
-                            CmdInQueque--;
-                            if (CmdInQueque <= 0)
+                            // to zero. Both take the lock ManageCommand counts up under.
+                            lock (_thisLock)
                             {
-                                StatusCmd = Resources.INFO_SUCCESSSENDCOMMAND;
+                                CmdInQueque--;
+                                if (CmdInQueque <= 0)
+                                {
+                                    StatusCmd = Resources.INFO_SUCCESSSENDCOMMAND;
+                                }
                             }
                         }
 
@@ -1838,7 +1846,10 @@ namespace WpfTerminal.Model.DataSourceModel
         /// </summary>
         public void ClearCommandsQueue()
         {
-            CommandQueue.Clear();
+            lock (_thisLock)
+            {
+                CommandQueue.Clear();
+            }
             StopFromUser = true;
         }
 

@@ -46,6 +46,8 @@ namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
             }
             catch
             {
+                // The handler comes off again, so a later Open adds it only once.
+                ((SerialPort)DataSourcePort).ErrorReceived -= new SerialErrorReceivedEventHandler(SerialPortObject_ErrorReceived);
                 if (IsOpen)
                     IsOpen = false;
             }
@@ -128,6 +130,8 @@ namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
             }
             catch
             {
+                // As the socket's write does, so SendDeviceCommand reports the command as not sent.
+                throw;
             }
         }
 
