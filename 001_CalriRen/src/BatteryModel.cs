@@ -7,16 +7,16 @@ namespace CalriRen
 
         public string Model { get; }
         public float Voltage { get; set; }
-        public float Current { get; }
+        public float Capacity { get; }
         public string ProbeSupported { get; }
         public Housing Min_Housing { get; }
         public int SelfDischarge { get; }
 
-        public BatteryModel(string model, string description, float voltage, float current, string probeSupported, Housing minHousing, int selfDischarge)
+        public BatteryModel(string model, string description, float voltage, float capacity, string probeSupported, Housing minHousing, int selfDischarge)
         {
             Model = model;
             Voltage = voltage;
-            Current = current;
+            Capacity = capacity;
             ProbeSupported = probeSupported;
             Min_Housing = minHousing;
             SelfDischarge = selfDischarge;

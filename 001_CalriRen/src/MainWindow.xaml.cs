@@ -74,14 +74,14 @@ namespace CalriRen
 
         public MainWindow()
         {
-            string[] arr = Environment.GetCommandLineArgs();
+            string[] args = Environment.GetCommandLineArgs();
             // The WTerm argument moves the configuration root into a Tools subfolder of the
             // current directory; every other case uses the current directory itself, not the
             // executable folder.
-            if (arr.Count() >= 2)
+            if (args.Count() >= 2)
             {
                 // if launched with the WTerm argument
-                if (arr[1] == "WTerm")
+                if (args[1] == "WTerm")
                     ApplicationPath = Directory.GetCurrentDirectory() + "\\Tools";
                 else
                     ApplicationPath = Directory.GetCurrentDirectory();
@@ -111,32 +111,30 @@ namespace CalriRen
                 //BATTERY LIST------------------------------------------------
                 if (File.Exists(ApplicationPath + "\\Configuration\\Battery_List.txt"))
                 {
-                    string[] file = null;
-                    file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Battery_List.txt", System.Text.Encoding.UTF8);
+                    string[] file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Battery_List.txt", System.Text.Encoding.UTF8);
                     if (file != null)
                     {
                         foreach (var item in file)
                         {
-                            string[] lines = item.Split(',');
+                            string[] fields = item.Split(',');
                             // Indexes up to 6 are read, so a row needs all 7 fields; shorter rows
                             // are skipped.
-                            if (lines.Length > 6)
+                            if (fields.Length > 6)
                             {
-                                float _voltage, _current;
+                                float _voltage, _capacity;
                                 BatteryModel.Housing min_housing;
                                 int _self_discharge;
 
                                 // Rows failing any parse are silently skipped. Field order is:
                                 // model, voltage, capacity, description, supported probes, minimum
                                 // housing, self discharge.
-                                if (float.TryParse(lines[1], out _voltage)
-                                    && float.TryParse(lines[2], out _current)
-                                    && Enum.TryParse(lines[5], out min_housing)
-                                    && int.TryParse(lines[6], out _self_discharge))
+                                if (float.TryParse(fields[1], out _voltage)
+                                    && float.TryParse(fields[2], out _capacity)
+                                    && Enum.TryParse(fields[5], out min_housing)
+                                    && int.TryParse(fields[6], out _self_discharge))
                                 {
-                                    // The capacity field is passed as the Current argument and is
-                                    // later shown as Ah.
-                                    BatteriesList.Add(new BatteryModel(lines[0], lines[3], _voltage, _current, lines[4], min_housing, _self_discharge));
+                                    // The capacity field is shown as Ah.
+                                    BatteriesList.Add(new BatteryModel(fields[0], fields[3], _voltage, _capacity, fields[4], min_housing, _self_discharge));
                                 }
                             }
                         }
@@ -153,27 +151,26 @@ namespace CalriRen
                 //PROBE LIST--------------------------------------------------
                 if (File.Exists(ApplicationPath + "\\Configuration\\Probe_List.txt"))
                 {
-                    string[] file = null;
-                    file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Probe_List.txt", System.Text.Encoding.UTF8);
+                    string[] file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Probe_List.txt", System.Text.Encoding.UTF8);
                     if (file != null)
                     {
                         foreach (var item in file)
                         {
-                            string[] lines = item.Split(',');
-                            if (lines.Length > 5)
+                            string[] fields = item.Split(',');
+                            if (fields.Length > 5)
                             {
                                 float _standbyConsumption12V, _runConsumption12V, _standbyConsumption3V, _runConsumption3V;
                                 BatteryModel.Housing min_housing;
 
                                 // Probe fields: model, standby 12V, run 12V, standby 3V, run 3V,
                                 // minimum housing.
-                                if (float.TryParse(lines[1], out _standbyConsumption12V)
-                                    && float.TryParse(lines[2], out _runConsumption12V)
-                                    && float.TryParse(lines[3], out _standbyConsumption3V)
-                                    && float.TryParse(lines[4], out _runConsumption3V)
-                                    && Enum.TryParse(lines[5], out min_housing))
+                                if (float.TryParse(fields[1], out _standbyConsumption12V)
+                                    && float.TryParse(fields[2], out _runConsumption12V)
+                                    && float.TryParse(fields[3], out _standbyConsumption3V)
+                                    && float.TryParse(fields[4], out _runConsumption3V)
+                                    && Enum.TryParse(fields[5], out min_housing))
                                 {
-                                    ProbesList.Add(new ProbeModel(lines[0], _standbyConsumption12V, _runConsumption12V, _standbyConsumption3V, _runConsumption3V, min_housing));
+                                    ProbesList.Add(new ProbeModel(fields[0], _standbyConsumption12V, _runConsumption12V, _standbyConsumption3V, _runConsumption3V, min_housing));
                                 }
                             }
                         }
@@ -192,23 +189,22 @@ namespace CalriRen
                 //SENSOR LIST-------------------------------------------------
                 if (File.Exists(ApplicationPath + "\\Configuration\\Sensor_List.txt"))
                 {
-                    string[] file = null;
-                    file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Sensor_List.txt", System.Text.Encoding.UTF8);
+                    string[] file = File.ReadAllLines(ApplicationPath + "\\Configuration\\Sensor_List.txt", System.Text.Encoding.UTF8);
                     if (file != null)
                     {
                         foreach (var item in file)
                         {
-                            string[] lines = item.Split(',');
-                            if (lines.Length > 3)
+                            string[] fields = item.Split(',');
+                            if (fields.Length > 3)
                             {
                                 float _consumption;
                                 SensorPosition _position;
 
                                 // Sensor fields: model, consumption, position, supported probes.
-                                if (float.TryParse(lines[1], out _consumption)
-                                    && Enum.TryParse(lines[2], out _position))
+                                if (float.TryParse(fields[1], out _consumption)
+                                    && Enum.TryParse(fields[2], out _position))
                                 {
-                                    SensorsList.Add(new SensorModel(lines[0], _position, _consumption, lines[3]));
+                                    SensorsList.Add(new SensorModel(fields[0], _position, _consumption, fields[3]));
                                 }
                             }
                         }
@@ -262,7 +258,7 @@ namespace CalriRen
             {
                 //GET THE SELECTED PROBE
                 SelectedProbeModel = lb.SelectedItem as ProbeModel;
-                txtProbeModel.Text = SelectedProbeModel.Model.ToString(ci);
+                txtProbeModel.Text = SelectedProbeModel.Model;
 
                 //HOUSING
                 List<string> tempHousingList = new List<string>();
@@ -339,7 +335,7 @@ namespace CalriRen
                 BatteryModel.Housing h;
                 // Reverses the "NNmm" display form back to the enum name, e.g. "150mm" becomes
                 // "_150". On a failed parse h is the default value and nothing signals it.
-                Enum.TryParse<BatteryModel.Housing>("_" + cb.SelectedItem.ToString().TrimEnd(new char[] { 'm' }).ToString(), out h);
+                Enum.TryParse<BatteryModel.Housing>("_" + cb.SelectedItem.ToString().TrimEnd(new char[] { 'm' }), out h);
                 SelectedHousing = h;
 
                 if (SelectedProbeModel != null)
@@ -351,7 +347,7 @@ namespace CalriRen
                         {
                             // Compares the numeric enum values, so the enum values must run in the
                             // same order as the housing sizes.
-                            if ((int)b.Min_Housing <= (int)SelectedHousing)
+                            if (b.Min_Housing <= SelectedHousing)
                             {
                                 CompatibleBatteryList.Add(b);
                             }
@@ -382,15 +378,15 @@ namespace CalriRen
             if (lb.SelectedItem != null)
             {
                 SelectedBatteryModel = lb.SelectedItem as BatteryModel;
-                txtBattModel.Text = SelectedBatteryModel.Model.ToString(ci);
-                txtBattAh.Text = SelectedBatteryModel.Current.ToString(ci);
+                txtBattModel.Text = SelectedBatteryModel.Model;
+                txtBattAh.Text = SelectedBatteryModel.Capacity.ToString(ci);
                 txtBattVdc.Text = SelectedBatteryModel.Voltage.ToString(ci);
                 txtSelfDischarge.Text = SelectedBatteryModel.SelfDischarge.ToString(ci);
 
                 //I HAVE ALL SO I CAN CALCULATE THE APPROX CONSUMPTION
                 if (SelectedProbeModel != null)
                 {
-                    double temp = 0;
+                    double runAh = 0;
 
                     // 12 V or higher selects the 12V consumption figures, anything below uses the
                     // 3V figures. Standby is stored in micro units, so it is divided by 1e6, while
@@ -398,12 +394,12 @@ namespace CalriRen
                     if (SelectedBatteryModel.Voltage >= 12f)
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption12V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption12V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption12V / 1000f;
                     }
                     else
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption3V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption3V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption3V / 1000f;
                     }
 
                     foreach (var s in ConfiguredSensorList)
@@ -423,20 +419,20 @@ namespace CalriRen
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += s.Consumption / 1000f;
                                 else
-                                    temp += (s.Consumption / 1000f);
+                                    runAh += (s.Consumption / 1000f);
                             }
                             else
                             {
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += (s.Consumption / 1000f) * 1.5;
                                 else
-                                    temp += (s.Consumption / 1000f) * 1.5;
+                                    runAh += (s.Consumption / 1000f) * 1.5;
                             }
                         }
                     }
                     // Overwrites any value the user typed into the run box; the text boxes, not
                     // CalcRunAh, are what Calculate_Click reads.
-                    CalcRunAh = temp;
+                    CalcRunAh = runAh;
                     txtRunAh.Text = CalcRunAh.ToString("0.000");
                     txtStandbyAh.Text = CalcStandbyAh.ToString("0.000000");
                 }
@@ -497,16 +493,16 @@ namespace CalriRen
                 {
                     // Same recomputation as in lbBatteryList_SelectionChanged; keep the three
                     // copies in step.
-                    double temp = 0;
+                    double runAh = 0;
                     if (SelectedBatteryModel.Voltage >= 12f)
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption12V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption12V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption12V / 1000f;
                     }
                     else
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption3V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption3V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption3V / 1000f;
                     }
 
                     foreach (var s in ConfiguredSensorList)
@@ -519,18 +515,18 @@ namespace CalriRen
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += s.Consumption / 1000f;
                                 else
-                                    temp += s.Consumption / 1000f;
+                                    runAh += s.Consumption / 1000f;
                             }
                             else
                             {
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += (s.Consumption / 1000f) * 1.5;
                                 else
-                                    temp += (s.Consumption / 1000f) * 1.5;
+                                    runAh += (s.Consumption / 1000f) * 1.5;
                             }
                         }
                     }
-                    CalcRunAh = temp;
+                    CalcRunAh = runAh;
                     txtRunAh.Text = CalcRunAh.ToString("0.000");
                     txtStandbyAh.Text = CalcStandbyAh.ToString("0.000000");
                 }
@@ -578,17 +574,17 @@ namespace CalriRen
                 {
                     // Recomputed after removal, so the result reflects the list without
                     // RemovedSensor.
-                    double temp = 0;
+                    double runAh = 0;
 
                     if (SelectedBatteryModel.Voltage >= 12f)
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption12V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption12V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption12V / 1000f;
                     }
                     else
                     {
                         CalcStandbyAh = SelectedProbeModel.StandbyConsumption3V / 1000000f;
-                        temp = SelectedProbeModel.RunConsumption3V / 1000f;
+                        runAh = SelectedProbeModel.RunConsumption3V / 1000f;
                     }
 
                     foreach (var s in ConfiguredSensorList)
@@ -601,19 +597,19 @@ namespace CalriRen
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += s.Consumption / 1000f;
                                 else
-                                    temp += s.Consumption / 1000f;
+                                    runAh += s.Consumption / 1000f;
                             }
                             else
                             {
                                 if (s.Model == "Jaldabex Copper Antifouling")
                                     CalcStandbyAh += (s.Consumption / 1000f) * 1.5;
                                 else
-                                    temp += (s.Consumption / 1000f) * 1.5;
+                                    runAh += (s.Consumption / 1000f) * 1.5;
                             }
                         }
                     }
 
-                    CalcRunAh = temp;
+                    CalcRunAh = runAh;
                     txtRunAh.Text = CalcRunAh.ToString("0.000");
                     txtStandbyAh.Text = CalcStandbyAh.ToString("0.000000");
                 }
@@ -748,7 +744,7 @@ namespace CalriRen
                 // int parse, so decimals are rejected and fall to the per-unit default below;
                 // hours times 3600 cannot overflow for any value that passes the 86400 limit
                 // check.
-                if (int.TryParse(txt.Text.ToString(), out intervalTime))
+                if (int.TryParse(txt.Text, out intervalTime))
                 {
                     int intervalTestSecond = intervalTime;
                     switch (SelectedTimeUnit)
@@ -811,20 +807,20 @@ namespace CalriRen
 
             if (txt.Text != null)
             {
-                int intervalTime;
+                int probeOnTime;
 
-                if (int.TryParse(txt.Text.ToString(), out intervalTime))
+                if (int.TryParse(txt.Text, out probeOnTime))
                 {
                     //IF HAS C3-C6, PROBE WARM UP IS SET TO 10 SECS
                     if (ConfiguredSensorList != null
                         && ConfiguredSensorList.Where((x) => { return x.Model.Contains("Turner C3") || x.Model.Contains("Turner C6"); }).Count() > 0
-                        && intervalTime < 10)
+                        && probeOnTime < 10)
                     {
                         MessageBox.Show("The presence of the Turner C3/C6 requires a Probe WarmUp of at least 10 seconds!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                         txtProbeOnTime.Text = 10.ToString();
                         return;
                     }
-                    else if (intervalTime < 3 || intervalTime > 60)
+                    else if (probeOnTime < 3 || probeOnTime > 60)
                     {
                         MessageBox.Show("The Probe WarmUp must be between 3 seconds and 60 seconds!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                         // Rejected values put back the default of 7 s while SelectedProbeOnTime
@@ -833,7 +829,7 @@ namespace CalriRen
                         return;
                     }
 
-                    SelectedProbeOnTime = intervalTime;
+                    SelectedProbeOnTime = probeOnTime;
                     txtProbeOnTime.Text = SelectedProbeOnTime.ToString(ci);
                 }
                 else
@@ -847,18 +843,18 @@ namespace CalriRen
 
             if (txt.Text != null)
             {
-                int intervalTime;
+                int uvOnTime;
 
-                if (int.TryParse(txt.Text.ToString(), out intervalTime))
+                if (int.TryParse(txt.Text, out uvOnTime))
                 {
-                    if (intervalTime < 3 || intervalTime > 60)
+                    if (uvOnTime < 3 || uvOnTime > 60)
                     {
                         MessageBox.Show("The UVLed On time must be between 3 seconds and 60 seconds!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                         txtUVOnTime.Text = 7.ToString();
                         return;
                     }
 
-                    SelectedUVOnTime = intervalTime;
+                    SelectedUVOnTime = uvOnTime;
                     txtUVOnTime.Text = SelectedUVOnTime.ToString(ci);
                 }
                 else
@@ -873,7 +869,7 @@ namespace CalriRen
             if (txt.Text != null)
             {
                 double parsed_value;
-                if (double.TryParse(txt.Text.ToString(), out parsed_value))
+                if (double.TryParse(txt.Text, out parsed_value))
                 {
                     // Only reformats the text; CalcRunAh is not updated, so an invalid later entry
                     // reverts to the last calculated value, not the last typed one.
@@ -910,7 +906,7 @@ namespace CalriRen
             if (txt.Text != null)
             {
                 double parsed_value;
-                if (double.TryParse(txt.Text.ToString(), out parsed_value))
+                if (double.TryParse(txt.Text, out parsed_value))
                 {
                     txtStandbyAh.Text = parsed_value.ToString("0.000000");
                 }
@@ -931,7 +927,7 @@ namespace CalriRen
                 if (txt.Text != null)
                 {
                     float parsed_value;
-                    if (float.TryParse(txt.Text.ToString(), out parsed_value))
+                    if (float.TryParse(txt.Text, out parsed_value))
                     {
                         // Only the text changes; SelectedBatteryModel keeps its loaded values, and
                         // Calculate_Click reads the text.
@@ -940,7 +936,7 @@ namespace CalriRen
                     else
                     {
                         MessageBox.Show("Please enter a valid number!", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        txtBattAh.Text = SelectedBatteryModel.Current.ToString(ci);
+                        txtBattAh.Text = SelectedBatteryModel.Capacity.ToString(ci);
                     }
                 }
             }
@@ -955,7 +951,7 @@ namespace CalriRen
                 if (txt.Text != null)
                 {
                     float parsed_value;
-                    if (float.TryParse(txt.Text.ToString(), out parsed_value))
+                    if (float.TryParse(txt.Text, out parsed_value))
                     {
                         // The consumption is worked out again for the typed voltage; the typed
                         // capacity and self discharge are kept.
@@ -984,7 +980,7 @@ namespace CalriRen
                 if (txt.Text != null)
                 {
                     float parsed_value;
-                    if (float.TryParse(txt.Text.ToString(), out parsed_value))
+                    if (float.TryParse(txt.Text, out parsed_value))
                     {
                         // Formatting with "#0" rounds a fractional percentage to a whole number.
                         txtSelfDischarge.Text = parsed_value.ToString("#0");
@@ -1006,7 +1002,7 @@ namespace CalriRen
                 //RUNTIME CURRENT + PROBE POWERUP
                 //SELECTED PROBEON SERVICE TO PREVENT EXTRA CONSUMPTION WHEN THE PROBE IS IN STANDBY
 
-                double intervalToS, acquisitionSum, ProbeOnSum, Ah, ProbeOnCons, SamplingCons, DailyAh;
+                double intervalToS, acquisitionSum, ProbeOnSum, Ah, StandbyCons, SamplingCons, AutonomyDays;
                 switch (SelectedAcquisition)
                 {
                     //SET ACQUISITION TIMED CALCULATION
@@ -1045,7 +1041,7 @@ namespace CalriRen
                         //TAKE IN ACCOUNT THE NUMBER OF PROBE ON IN A DAY TO GET A MORE PRECISE RESULT
 
                         //STANDBY CONSUMPTION IN ONE DAY
-                        ProbeOnCons = Convert.ToDouble(txtStandbyAh.Text) * (86400 - ProbeOnSum * acquisitionSum);
+                        StandbyCons = Convert.ToDouble(txtStandbyAh.Text) * (86400 - ProbeOnSum * acquisitionSum);
                         //PROBEON CONSUMPTION IN ONE DAY
                         SamplingCons = acquisitionSum * ProbeOnSum * Convert.ToDouble(txtRunAh.Text);
 
@@ -1055,9 +1051,9 @@ namespace CalriRen
                         // run 144*7*0.020 = 20.16 A·s, standby 0.00005*(86400-1008) = 4.27 A·s,
                         // 13.68*3600/24.43 = about 2016 days. A zero total divides to infinity,
                         // not an exception.
-                        DailyAh = Ah * 3600 / (SamplingCons + ProbeOnCons);
-                        txtResulDays.Text = DailyAh.ToString("0.00");
-                        txtResulHours.Text = (24 * DailyAh).ToString("0.00");
+                        AutonomyDays = Ah * 3600 / (SamplingCons + StandbyCons);
+                        txtResulDays.Text = AutonomyDays.ToString("0.00");
+                        txtResulHours.Text = (24 * AutonomyDays).ToString("0.00");
 
                         break;
                     //SET ACQUISITION CONTINUOUS CALCULATION
@@ -1073,9 +1069,9 @@ namespace CalriRen
                         // Same conversion as the timed case with a 100% duty cycle. Example: 13.68
                         // Ah at 0.020 A gives 13.68*3600/(86400*0.020) = 28.5 days. An empty or
                         // zero run current makes this infinite or throws in Convert.
-                        DailyAh = Ah * 3600 / SamplingCons;
-                        txtResulDays.Text = DailyAh.ToString("0.00");
-                        txtResulHours.Text = (24 * DailyAh).ToString("0.00");
+                        AutonomyDays = Ah * 3600 / SamplingCons;
+                        txtResulDays.Text = AutonomyDays.ToString("0.00");
+                        txtResulHours.Text = (24 * AutonomyDays).ToString("0.00");
 
                         break;
                 }
