@@ -31,8 +31,8 @@ namespace WpfTerminal.Constants
         /// <summary>
         /// Bounds for the IP port setting; the default IPPORT of 5000 lies between them.
         /// </summary>
-        public const int MINIMUM_SOCKET_IPPORT = (int)1;
-        public const int MAXIMUM_SOCKET_IPPORT = (int)10000;
+        public const int MINIMUM_SOCKET_IPPORT = 1;
+        public const int MAXIMUM_SOCKET_IPPORT = 10000;
         /// <summary>
         /// 500000 bytes, about 488 KiB (500000 / 1024).
         /// </summary>

@@ -9,6 +9,7 @@ using WpfTerminal.Command;
 using WpfTerminal.Dialogs.DialogService;
 using WpfTerminal.Model.DataSourceModel;
 using WpfTerminal.ViewModel;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Dialogs.SVPProfiler
 {
@@ -297,7 +298,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private double _pressureStart = System.Convert.ToDouble("1");
+        private double _pressureStart = System.Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTART);
         public double PressureStart
         {
             get { return _pressureStart; }
@@ -311,7 +312,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private double _pressureStop = System.Convert.ToDouble("1");
+        private double _pressureStop = System.Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTOP);
         public double PressureStop
         {
             get { return _pressureStop; }
@@ -325,7 +326,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private double _pressureStep = System.Convert.ToDouble("1");
+        private double _pressureStep = System.Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTEP);
         public double PressureStep
         {
             get { return _pressureStep; }
@@ -343,7 +344,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
         /// Convert.ToBoolean ignores case, so this is false. Downward profiling is the default
         /// direction, and neither output format starts selected.
         /// </summary>
-        private bool _upwardProfiling = System.Convert.ToBoolean("FALSE");
+        private bool _upwardProfiling = System.Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_UPWARD);
         public bool UpwardProfiling
         {
             get { return _upwardProfiling; }
@@ -357,7 +358,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private bool _downwardProfiling = System.Convert.ToBoolean("TRUE");
+        private bool _downwardProfiling = System.Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_DOWNWARD);
         public bool DownwardProfiling
         {
             get { return _downwardProfiling; }
@@ -371,7 +372,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private bool _svpFormat = System.Convert.ToBoolean("FALSE");
+        private bool _svpFormat = System.Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_SVPFORMAT);
         public bool SVPFormat
         {
             get { return _svpFormat; }
@@ -385,7 +386,7 @@ namespace WpfTerminal.Dialogs.SVPProfiler
             }
         }
 
-        private bool _asvpFormat = System.Convert.ToBoolean("FALSE");
+        private bool _asvpFormat = System.Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_ASVPFORMAT);
         public bool AsvpFormat
         {
             get { return _asvpFormat; }

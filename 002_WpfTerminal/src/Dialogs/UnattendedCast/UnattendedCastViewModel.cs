@@ -10,6 +10,7 @@ using WpfTerminal.Model;
 using WpfTerminal.Model.DataModel;
 using WpfTerminal.Utils;
 using WpfTerminal.ViewModel;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Dialogs.UnattendedCast
 {
@@ -217,11 +218,11 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Numero di campioni da acquisire per ogni profilo del timed.
         /// </summary>   
-        private int _timedNumSamples = Convert.ToInt32("1", CultureInfo.InvariantCulture);
+        private int _timedNumSamples = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDNUMSAMPLES, CultureInfo.InvariantCulture);
 
         /// <summary>
-        /// Defaults are parsed from invariant-culture literals, so they match plain numbers: 1
-        /// sample and 2000 acquisitions.
+        /// Defaults are parsed from the invariant-culture constants, so they match plain numbers:
+        /// 1 sample and 2000 acquisitions.
         /// </summary>
         public int TimedNumSamples
         {
@@ -239,7 +240,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Numero totale di campioni da acquisire per ogni profilo del timed.
         /// </summary> 
-        private int _timedNumAcquisitions = Convert.ToInt32("2000", CultureInfo.InvariantCulture);
+        private int _timedNumAcquisitions = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDNUMACQUISITIONS, CultureInfo.InvariantCulture);
 
         public int TimedNumAcquisitions
         {
@@ -257,7 +258,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Abilitazione switch off del timed.
         /// </summary> 
-        private bool _timedSwitchOff = Convert.ToBoolean("TRUE");
+        private bool _timedSwitchOff = Convert.ToBoolean(CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDSWITCHOFF);
 
         /// <summary>
         /// Convert.ToBoolean compares the text case-insensitively with "True", so "TRUE" gives
@@ -434,7 +435,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Numero totali di bottiglie della rosetta.
         /// </summary>   
-        private int _rosetteNumBottles = Convert.ToInt32("12", CultureInfo.InvariantCulture);
+        private int _rosetteNumBottles = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTENUMBOTTLES, CultureInfo.InvariantCulture);
 
         public int RosetteNumBottles
         {
@@ -452,7 +453,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Bottiglia che verra' fatta scattare all'avvio del master.
         /// </summary>   
-        private int _rosetteBottleFire = Convert.ToInt32("1", CultureInfo.InvariantCulture);
+        private int _rosetteBottleFire = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEBOTTLEFIRE, CultureInfo.InvariantCulture);
 
         /// <summary>
         /// The setter does not check this value against RosetteNumBottles, so any int is accepted
@@ -475,7 +476,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// Profondita' iniziale alla quale i campionatori della rosetta, dovranno 
         /// avvicinarsi alla testa di cattura dallo stesso lato di provenienza.
         /// </summary> 
-        private double _rosetteReverseDepth = Convert.ToDouble("1", CultureInfo.InvariantCulture);
+        private double _rosetteReverseDepth = Convert.ToDouble(CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEREVERSEDEPTH, CultureInfo.InvariantCulture);
 
         public double RosetteReverseDepth
         {
@@ -494,7 +495,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// Delta di profondita' dopo il quale dovra' essere presa un'altra bottiglia della rosetta
         /// e avvicinata alla testa di cattura.
         /// </summary>
-        private double _rosetteDepthStep = Convert.ToDouble("1", CultureInfo.InvariantCulture);
+        private double _rosetteDepthStep = Convert.ToDouble(CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEDEPTHSTEP, CultureInfo.InvariantCulture);
 
         public double RosetteDepthStep
         {
@@ -512,7 +513,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Numero di campioni da acquisire per ogni profilo del linear.
         /// </summary>   
-        private int _linearNumSamples = Convert.ToInt32("1", CultureInfo.InvariantCulture);
+        private int _linearNumSamples = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_LINEARNUMSAMPLES, CultureInfo.InvariantCulture);
 
         public int LinearNumSamples
         {
@@ -530,7 +531,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Setta la pressione del linear.
         /// </summary>
-        private double _pressureStep = Convert.ToDouble("1.0", CultureInfo.InvariantCulture);
+        private double _pressureStep = Convert.ToDouble(CONSTANTS.DEFAULT_UNATTENDEDCAST_PRESSURESTEP, CultureInfo.InvariantCulture);
 
         public double PressureStep
         {
@@ -566,7 +567,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// Tempo di attesa per raccogliere dati da un sensore prima di eseguire il confronto del
         /// valore.
         /// </summary>       
-        private double _measureForSec = Convert.ToInt32("10", CultureInfo.InvariantCulture);
+        private double _measureForSec = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_MEASURESFORSEC, CultureInfo.InvariantCulture);
 
         /// <summary>
         /// Although it is a double, the default is parsed as the integer 10 and widened to 10.0
@@ -638,7 +639,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Trigger del valore del sensore selezionato per determinare se spegnere o no gli strumenti.
         /// </summary>      
-        private double _trigger = Convert.ToDouble("1.0", CultureInfo.InvariantCulture);
+        private double _trigger = Convert.ToDouble(CONSTANTS.DEFAULT_UNATTENDEDCAST_TRIGGER, CultureInfo.InvariantCulture);
 
         public double Trigger
         {
@@ -692,7 +693,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// <summary>
         /// Numero di cicli da eseguire nel burst sampling.
         /// </summary>   
-        private int _burstNumCycles = Convert.ToInt32("10", CultureInfo.InvariantCulture);
+        private int _burstNumCycles = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_BURSTNUMCYCLES, CultureInfo.InvariantCulture);
 
         public int BurstNumCycles
         {
@@ -711,7 +712,7 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         /// Numero di profili da acquisire prima di switchare le bottiglie della
         /// rosetta nel burst sampling
         /// </summary>   
-        private int _burstNumSamples = Convert.ToInt32("1", CultureInfo.InvariantCulture);
+        private int _burstNumSamples = Convert.ToInt32(CONSTANTS.DEFAULT_UNATTENDEDCAST_BURSTNUMSAMPLES, CultureInfo.InvariantCulture);
 
         public int BurstNumSamples
         {

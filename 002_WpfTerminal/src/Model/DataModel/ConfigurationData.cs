@@ -1,4 +1,5 @@
 using System;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataModel
 {
@@ -57,9 +58,9 @@ namespace WpfTerminal.Model.DataModel
             // BrushConverter throws on malformed text, so a bad default fails when the object is
             // built.
             _aspectSetup = new AspectSetupData(
-                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FFFFFFFF"),
-                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom("#FF000000"),
-                    Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
+                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom(CONSTANTS.DEFAULT_BACKGROUND),
+                    (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFrom(CONSTANTS.DEFAULT_FOREGROUND),
+                    Convert.ToInt32(value: CONSTANTS.DEFAULT_FONTSIZE, provider: System.Globalization.CultureInfo.InvariantCulture),
                     "English");
             // Numbers here are parsed with the invariant culture, so a locale that uses a comma as
             // the decimal mark cannot turn "1.0" into another value or an exception. Time values
@@ -68,23 +69,23 @@ namespace WpfTerminal.Model.DataModel
                 "LOCAL",
                 "13:30:00",
                 "00:10:00",
-                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToInt32(value: "2000", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToBoolean("TRUE"),
-                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToDouble(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToDouble(value: "1.0", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDNUMSAMPLES, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDNUMACQUISITIONS, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToBoolean(CONSTANTS.DEFAULT_UNATTENDEDCAST_TIMEDSWITCHOFF),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_LINEARNUMSAMPLES, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_PRESSURESTEP, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_MEASURESFORSEC, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_TRIGGER, provider: System.Globalization.CultureInfo.InvariantCulture),
                 "00:10:00",
                 "13:30:00",
                 "00:10:00",
-                Convert.ToInt32(value: "10", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_BURSTNUMCYCLES, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_BURSTNUMSAMPLES, provider: System.Globalization.CultureInfo.InvariantCulture),
                 "00:10:00",
-                Convert.ToInt32(value: "12", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToInt32(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture),
-                Convert.ToDouble(value: "1", provider: System.Globalization.CultureInfo.InvariantCulture)
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTENUMBOTTLES, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToInt32(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEBOTTLEFIRE, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEREVERSEDEPTH, provider: System.Globalization.CultureInfo.InvariantCulture),
+                Convert.ToDouble(value: CONSTANTS.DEFAULT_UNATTENDEDCAST_ROSETTEDEPTHSTEP, provider: System.Globalization.CultureInfo.InvariantCulture)
                 );
             _captureToLog = new CaptureToLogData(
                     "CaptureLogFile.txt",
@@ -93,7 +94,7 @@ namespace WpfTerminal.Model.DataModel
             _uploadCast = new UploadCastData(
                     "",
                     "CAST",
-                    Convert.ToBoolean("FALSE")
+                    Convert.ToBoolean(CONSTANTS.DEFAULT_UPLOADCAST_RAWDATA)
                     );
             _chartCastData = new ChartCastData(
                     "",
@@ -104,28 +105,28 @@ namespace WpfTerminal.Model.DataModel
             _sVPProfilerData = new SVPProfilerData(
                 "",
                 "SVP",
-                Convert.ToDouble("1"),
-                Convert.ToDouble("1"),
-                Convert.ToDouble("1"),
-                Convert.ToBoolean("FALSE"),
-                Convert.ToBoolean("TRUE"),
-                Convert.ToBoolean("FALSE"),
-                Convert.ToBoolean("FALSE"),
+                Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTART),
+                Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTOP),
+                Convert.ToDouble(CONSTANTS.DEFAULT_SVPPROFILING_PRESSURESTEP),
+                Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_UPWARD),
+                Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_DOWNWARD),
+                Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_SVPFORMAT),
+                Convert.ToBoolean(CONSTANTS.DEFAULT_SVPPROFILING_ASVPFORMAT),
                 "45.548518",
                 "9.284633",
                 "1"
                 );
-            // These are plain integer literals, so no parsing or culture applies. The units are
+            // These are integer constants, so no parsing or culture applies. The units are
             // not fixed by this class.
             _advancedSettings = new AdvancedSetttingsData(
-                    1000,
-                    10,
-                    200,
-                    1000,
-                    5000,
-                    30,
-                    30,
-                    2);
+                    CONSTANTS.DEFAULT_ADVANCED_MAXSERIALANSWERTIME,
+                    CONSTANTS.DEFAULT_ADVANCED_REPEATCOMMANDRETRY,
+                    CONSTANTS.DEFAULT_ADVANCED_MAXVISUALIZEDLINES,
+                    CONSTANTS.DEFAULT_ADVANCED_DELAYBETWEENRETRY,
+                    CONSTANTS.DEFAULT_ADVANCED_DELAYRETRYCOMPORTRECONNECT,
+                    CONSTANTS.DEFAULT_ADVANCED_TIMEOUTCOMPORTRECONNECT,
+                    CONSTANTS.DEFAULT_ADVANCED_TIMEOUTBSREPEAT,
+                    CONSTANTS.DEFAULT_ADVANCED_TIMEOUTBSICON);
         }
     }
 }

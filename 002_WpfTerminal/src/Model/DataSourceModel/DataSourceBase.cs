@@ -11,6 +11,7 @@ using System.Threading;
 using WpfTerminal.Helpers;
 using WpfTerminal.Properties;
 using WpfTerminal.ViewModel;
+using WpfTerminal.Constants;
 using SP = System.IO.Ports;
 
 namespace WpfTerminal.Model.DataSourceModel
@@ -1480,19 +1481,19 @@ namespace WpfTerminal.Model.DataSourceModel
             switch (cmd)
             {
                 case eAPPLICATIONCOMMAND.PROBEIDENTIFY:
-                    cnt = 3;
+                    cnt = CONSTANTS.PROBEIDENTIFYCOMMANDREPLYLINES;
                     break;
                 case eAPPLICATIONCOMMAND.TELEMETRYTESTPI:
-                    cnt = 3;
+                    cnt = CONSTANTS.PROBEIDENTIFYCOMMANDREPLYLINES;
                     break;
                 case eAPPLICATIONCOMMAND.TIMEDACQUISITION:
-                    cnt = 3;
+                    cnt = CONSTANTS.TIMEDACQUISITIONCOMMANDREPLYLINES;
                     break;
                 case eAPPLICATIONCOMMAND.BURSTSAMPLING:
-                    cnt = 3;
+                    cnt = CONSTANTS.BURSTACQUISITIONCOMMANDREPLYLINES;
                     break;
                 default:
-                    cnt = 1;
+                    cnt = CONSTANTS.DEFAULTPROBECOMMANDREPLYLINES;
                     break;
             }
 

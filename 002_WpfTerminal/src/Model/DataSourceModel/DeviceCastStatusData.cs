@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel
 {
@@ -176,7 +177,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         StringSplitOptions.RemoveEmptyEntries);
                         // The fields are assigned only when all six items are present, so a short
                         // reply leaves the earlier values untouched and returns false.
-                        if (items.Length >= 6)
+                        if (items.Length >= CONSTANTS.CASTSTATUSCOMMANDREPLYDATA)
                         {
                             // The whole reply is stored through the field, not the property, so no
                             // PropertyChanged is raised here.

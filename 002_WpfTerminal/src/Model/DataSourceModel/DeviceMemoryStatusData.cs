@@ -1,4 +1,5 @@
 using System;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel
 {
@@ -79,7 +80,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         StringSplitOptions.RemoveEmptyEntries);
                         // Nine items are required. Extra items are ignored, and a short reply
                         // leaves the previous values in place.
-                        if (items.Length >= 9)
+                        if (items.Length >= CONSTANTS.DEVICEMEMORYSTATUSCOMMANDREPLYDATA)
                         {
                             _maxDataSet = items[0];
                             _usedDataSet = items[1];

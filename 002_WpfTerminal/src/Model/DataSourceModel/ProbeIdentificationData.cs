@@ -1,5 +1,6 @@
 using WpfTerminal.Helpers;
 using System;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel
 {
@@ -34,7 +35,7 @@ namespace WpfTerminal.Model.DataSourceModel
             // the reply lines do not shift them.
             string [] dataLines = data.Split(new string[] { "\r\n" },
                 StringSplitOptions.RemoveEmptyEntries);
-            if(dataLines.Length >= 3)
+            if(dataLines.Length >= CONSTANTS.PROBEIDENTIFYCOMMANDREPLYLINES)
             {
                 string line1Text = string.Empty;
                 // The length test is strict, so a line holding only the label with no value fails

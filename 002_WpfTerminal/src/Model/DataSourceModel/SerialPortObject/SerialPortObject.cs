@@ -3,6 +3,7 @@ using System.IO.Ports;
 using System.Text;
 using WpfTerminal.Model.DataModel;
 using WpfTerminal.ViewModel;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
 {
@@ -14,9 +15,6 @@ namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
     {
         public SerialPortObject(SerialPortSetupData serialData) : base()
         {
-            int baudRate = Int32.Parse(serialData.Baudrate);
-            Parity parity = serialData.GetParity();
-
             // Int32.Parse throws on a non-numeric baud rate or data bit value, so bad setup data
             // fails here rather than at Open.
             DataSourcePort = new SerialPort(serialData.Port, Int32.Parse(serialData.Baudrate), serialData.GetParity(), Int32.Parse(serialData.Databit), serialData.GetStopBits());
@@ -24,8 +22,8 @@ namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
             ((SerialPort)DataSourcePort).DtrEnable = serialData.DTRSignal == "TRUE";
             ((SerialPort)DataSourcePort).Encoding = Encoding.ASCII;
             ((SerialPort)DataSourcePort).ReadTimeout = MainViewModel.configuration.AdvancedSettings.MaxSerialAnswerTime;
-            ((SerialPort)DataSourcePort).WriteTimeout = 1500;
-            ((SerialPort)DataSourcePort).ReadBufferSize = 500000;
+            ((SerialPort)DataSourcePort).WriteTimeout = CONSTANTS.MAXWRITECHARTIME;
+            ((SerialPort)DataSourcePort).ReadBufferSize = CONSTANTS.RXBUFFERSIZE;
         }
 
         /// <summary>
@@ -79,8 +77,6 @@ namespace WpfTerminal.Model.DataSourceModel.SerialPortObject
         {
             try
             {
-                string str = string.Empty;
-
                 // The lock shares _thisLock with the base class so the discard cannot interleave
                 // with a normal read.
                 lock (_thisLock)

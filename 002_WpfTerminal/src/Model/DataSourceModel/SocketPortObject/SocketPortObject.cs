@@ -3,6 +3,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using WpfTerminal.Model.DataModel;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel.SocketPortObject
 {
@@ -20,11 +21,11 @@ namespace WpfTerminal.Model.DataSourceModel.SocketPortObject
             // A TcpClient cannot reconnect after Close, so each connection needs a new
             // SocketPortObject.
             DataSourcePort = new TcpClient();
-            ((TcpClient)DataSourcePort).ReceiveTimeout = 3000;
-            ((TcpClient)DataSourcePort).SendTimeout = 1500;
+            ((TcpClient)DataSourcePort).ReceiveTimeout = CONSTANTS.MAXSOCKETANSWERTIME;
+            ((TcpClient)DataSourcePort).SendTimeout = CONSTANTS.MAXWRITECHARTIME;
             ((TcpClient)DataSourcePort).ExclusiveAddressUse = true;
             ((TcpClient)DataSourcePort).NoDelay = true;
-            ((TcpClient)DataSourcePort).ReceiveBufferSize = 500000;
+            ((TcpClient)DataSourcePort).ReceiveBufferSize = CONSTANTS.RXBUFFERSIZE;
 
             _socketData = socketData;
         }
