@@ -48,16 +48,16 @@ namespace WpfTerminal.Helpers
         //FROM SOURCE TO TARGETTYPE
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            Brush colorString = Brushes.Green;
+            Brush color = Brushes.Green;
             if (value is DATASOURCESTATUS)
             {
                 switch ((DATASOURCESTATUS)value)
                 {
-                    case DATASOURCESTATUS.OPEN: colorString = Brushes.Red; break;
-                    case DATASOURCESTATUS.CLOSED: colorString = Brushes.Green; break;
+                    case DATASOURCESTATUS.OPEN: color = Brushes.Red; break;
+                    case DATASOURCESTATUS.CLOSED: color = Brushes.Green; break;
                 }
             }
-            return colorString;
+            return color;
         }
 
         /// <summary>

@@ -44,8 +44,8 @@ namespace WpfTerminal.Dialogs.ChartCast
         /// <summary>
         /// Shows only the series whose Title equals the selected one, puts that title on the Y axis
         /// and resets zoom. Titles act as the key, so series that share a title are shown together.
-        /// A cleared selection leaves obj null, the first comparison throws, and the catch leaves
-        /// every series as it was.
+        /// A cleared selection leaves selectedSeries null, the first comparison throws, and the
+        /// catch leaves every series as it was.
         /// </summary>
         private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -53,11 +53,11 @@ namespace WpfTerminal.Dialogs.ChartCast
             { 
                 ListView lv = sender as ListView;
                 ChartCastViewModel chartModel = lv.DataContext as ChartCastViewModel;
-                GLineSeries obj = lv.SelectedItem as GLineSeries;
+                GLineSeries selectedSeries = lv.SelectedItem as GLineSeries;
                 foreach (GLineSeries item in chartModel.SeriesCast)
                 {
                     
-                    if (item.Title == obj.Title)
+                    if (item.Title == selectedSeries.Title)
                     {
                         item.Visibility = System.Windows.Visibility.Visible;
                         chartModel.Chart.AxisY[0].Title = item.Title;

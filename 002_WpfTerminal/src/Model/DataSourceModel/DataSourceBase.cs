@@ -271,7 +271,7 @@ namespace WpfTerminal.Model.DataSourceModel
                             DataSourceCommand = cmdFromQueue;
                         }
 
-                        string decodedResult = String.Empty;
+                        string deviceAnswer = String.Empty;
                         object commandResults = null;
 
                         // The time is taken when the command is sent, not when it is queued. A
@@ -290,7 +290,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         }
                         // Check command
                         ERROR cmdResult = ERROR.COMMAND_ERROR;
-                        if (ExecuteCommand(cmdFromQueue.Command, cmdFromQueue.Parameters, out decodedResult, out commandResults) == false)
+                        if (ExecuteCommand(cmdFromQueue.Command, cmdFromQueue.Parameters, out deviceAnswer, out commandResults) == false)
                         {
                             // Clear All command
                             //this problem was occuring during telemetry test, causing the first device parameter not be set in advance. This prevents the clearing of the queue and looks ok for other devices
@@ -335,7 +335,7 @@ namespace WpfTerminal.Model.DataSourceModel
                         ds.DataSourceCommand = new CommandObject(cmdFromQueue.Command, cmdFromQueue.Parameters);
                         ds.DataSourceCommand.CommandResults = commandResults;
 
-                        _dataSourceNotify.OnChangeOfSourceData(ds, decodedResult, cmdResult);
+                        _dataSourceNotify.OnChangeOfSourceData(ds, deviceAnswer, cmdResult);
                         DataSourceCommand.Reset();
                     }
                     else

@@ -188,9 +188,9 @@ namespace WpfTerminal.Model.DataSourceModel
             {
                 // The probe writes the date as dd-MM-yyyy whatever the machine's regional settings,
                 // so it is read with that fixed format.
-                DateTime TempProbeReply = DateTime.ParseExact(probeReply.Substring(startingPoint).Trim(new char[] { '\r', '\n' }), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-                yearDay = string.Format("{0:yyyy}-{1:D3}", TempProbeReply, TempProbeReply.DayOfYear);
-                time = TempProbeReply.ToString("HH:mm:ss");
+                DateTime replyDateTime = DateTime.ParseExact(probeReply.Substring(startingPoint).Trim(new char[] { '\r', '\n' }), "dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                yearDay = string.Format("{0:yyyy}-{1:D3}", replyDateTime, replyDateTime.DayOfYear);
+                time = replyDateTime.ToString("HH:mm:ss");
                 date = yearDay + " " + time;
             }
             return date;

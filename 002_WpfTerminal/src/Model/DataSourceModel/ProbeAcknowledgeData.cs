@@ -31,14 +31,14 @@ namespace WpfTerminal.Model.DataSourceModel
 		{
 			bool status = false;
 			// Splits only on the CR LF pair, so a lone LF stays inside a line.
-			string[] theData = data.Split(new string[] { Convert.ToString(Convert.ToChar(13))+ Convert.ToString((Convert.ToChar(10))) } , StringSplitOptions.None);
+			string[] lines = data.Split(new string[] { Convert.ToString(Convert.ToChar(13))+ Convert.ToString((Convert.ToChar(10))) } , StringSplitOptions.None);
 			int i = 0;
-			while (i < theData.Length)
+			while (i < lines.Length)
 			{
-				if (theData[i].Contains("ER 000") == true)
+				if (lines[i].Contains("ER 000") == true)
 				{
 					status = true;
-					_acknowledge = theData[i];
+					_acknowledge = lines[i];
 					break;
 				}
 
