@@ -82,8 +82,7 @@ namespace WpfTerminal.Helpers
             string result = String.Empty;
             if (value is APPLICATIONSTATUS)
             {
-                APPLICATIONSTATUS valueObject = (APPLICATIONSTATUS)value;
-                switch (valueObject)
+                switch ((APPLICATIONSTATUS)value)
                 {
                     case APPLICATIONSTATUS.UNDEFINED:
                         result = Properties.Resources.APPLICATIONSTATUSCONVERTER_UNDEFINED;

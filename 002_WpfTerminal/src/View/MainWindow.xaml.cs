@@ -1,4 +1,3 @@
-using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Input;
 using WpfTerminal.Dialogs.MessageDialogService;
@@ -20,7 +19,7 @@ namespace WpfTerminal.View
             _viewModel = new MainViewModel(action => Dispatcher.BeginInvoke(action), new MessageDialogService());
             _viewModel.DialogOwner = this;
             DataContext = _viewModel;
-            ((INotifyCollectionChanged)_viewModel.TerminalLines).CollectionChanged += (s, e) =>
+            _viewModel.TerminalLines.CollectionChanged += (s, e) =>
             {
                 if (terminalListBox.Items.Count > 0)
                 {

@@ -220,7 +220,6 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         {
             var textBox = sender as TextBox;
             double d = default(double);
-            var VM = this.DataContext as UnattendedCastViewModel;
             if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1.0";
@@ -461,7 +460,6 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         {
             var textBox = sender as TextBox;
             double d = default(double);
-            var VM = this.DataContext as UnattendedCastViewModel;
             if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1";
@@ -481,7 +479,6 @@ namespace WpfTerminal.Dialogs.UnattendedCast
         {
             var textBox = sender as TextBox;
             double d = default(double);
-            var VM = this.DataContext as UnattendedCastViewModel;
             if (!double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
             {
                 textBox.Text = "1";

@@ -601,8 +601,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 {
                                                                     csvFormated[i - 1] = castDataSetFields[i];
                                                                 }
-                                                                string toWrite = String.Join(",", csvFormated);
-                                                                writer.WriteLine(toWrite);
+                                                                writer.WriteLine(String.Join(",", csvFormated));
                                                             }
                                                             else
                                                             {
@@ -640,8 +639,8 @@ namespace WpfTerminal.Model.DataSourceModel
                                                         WaitProbeStop();
                                                         // The restart resumes at CastDatasetReceived + 1, so
                                                         // lines already buffered in the MemoryStream are not
-                                                        // fetched twice. newCommand is built but never
-                                                        // queued; only the bytes are sent directly.
+                                                        // fetched twice. Nothing is queued; the command is
+                                                        // sent directly.
                                                         DeviceCastDatasetCommandParameter newCommandParameter = new DeviceCastDatasetCommandParameter(
                                                             para.TargetFolder,
                                                             para.CastName,
@@ -651,7 +650,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             para.SelectedCastIndex,
                                                             para.CastDatasetReceived + 1,
                                                             para.CsvType);
-                                                        CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASET, newCommandParameter);
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASET, newCommandParameter);
                                                     }
                                                 }
@@ -706,7 +704,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             para.SelectedCastIndex,
                                                             para.CastDatasetReceived + 1,
                                                             para.CsvType);
-                                                        CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASET, newCommandParameter);
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASET, newCommandParameter);
                                                     }
                                                 }
@@ -797,7 +794,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 para.ChartViewModel.SeriesCast[i].Values.Add(new DateTimePoint
                                                                 {
                                                                     DateTime = dt,
-                                                                    Value = Math.Round(double.Parse(dataSetLines[i].ToString(), CultureInfo.InvariantCulture), 3)
+                                                                    Value = Math.Round(double.Parse(dataSetLines[i], CultureInfo.InvariantCulture), 3)
                                                                 });
                                                             }
 
@@ -834,7 +831,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             para.SelectedCastIndex,
                                                             para.CastDatasetReceived + 1,
                                                             para.CsvType);
-                                                        CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASETCHART, newCommandParameter);
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASETCHART, newCommandParameter);
                                                     }
                                                 }
@@ -876,7 +872,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                             para.SelectedCastIndex,
                                                             para.CastDatasetReceived + 1,
                                                             para.CsvType);
-                                                        CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASETCHART, newCommandParameter);
                                                         SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASETCHART, newCommandParameter);
                                                     }
                                                 }
@@ -999,7 +994,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 para.SelectedCastIndex,
                                                                 para.CastDatasetReceived + 1,
                                                                 para.SVPProfilerViewModel);
-                                                            CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASETSVP, newCommandParameter);
                                                             SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASETSVP, newCommandParameter);
                                                         }
                                                     }
@@ -1072,7 +1066,6 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 para.SelectedCastIndex,
                                                                 para.CastDatasetReceived + 1,
                                                                 para.SVPProfilerViewModel);
-                                                            CommandObject newCommand = new CommandObject(eAPPLICATIONCOMMAND.CASTDATASETSVP, newCommandParameter);
                                                             SendDeviceCommand(eAPPLICATIONCOMMAND.CASTDATASETSVP, newCommandParameter);
                                                         }
                                                     }
