@@ -1,4 +1,5 @@
 using System;
+using WpfTerminal.Constants;
 
 namespace WpfTerminal.Model.DataSourceModel
 {
@@ -31,7 +32,7 @@ namespace WpfTerminal.Model.DataSourceModel
 		{
 			bool status = false;
 			// Splits only on the CR LF pair, so a lone LF stays inside a line.
-			string[] lines = data.Split(new string[] { Convert.ToString(Convert.ToChar(13))+ Convert.ToString((Convert.ToChar(10))) } , StringSplitOptions.None);
+			string[] lines = data.Split(new string[] { CONSTANTS.CRLF_STRING } , StringSplitOptions.None);
 			int i = 0;
 			while (i < lines.Length)
 			{
