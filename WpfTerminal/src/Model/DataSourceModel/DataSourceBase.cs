@@ -772,16 +772,16 @@ namespace WpfTerminal.Model.DataSourceModel
 
                                                             // Both arrays are split from the same line.
                                                             // numberSet keeps the full line for the text file,
-                                                            // while dataSetLines is shifted left by two below,
+                                                            // while dataSetFields is shifted left by two below,
                                                             // so index i holds the i-th value after the date and
                                                             // time.
-                                                            string[] dataSetLines = dataLine.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                                                            string[] dataSetFields = dataLine.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                                                             string[] numberSet = dataLine.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-                                                            DateTime dt = DateTime.ParseExact(dataSetLines[0] + " " + dataSetLines[1], "dd-MM-yyyy HH:mm:ss.ff", CultureInfo.InvariantCulture);
+                                                            DateTime dt = DateTime.ParseExact(dataSetFields[0] + " " + dataSetFields[1], "dd-MM-yyyy HH:mm:ss.ff", CultureInfo.InvariantCulture);
 
-                                                            for (int i = 0; i < dataSetLines.Length - 2; i++)
+                                                            for (int i = 0; i < dataSetFields.Length - 2; i++)
                                                             {
-                                                                dataSetLines[i] = dataSetLines[i + 2];
+                                                                dataSetFields[i] = dataSetFields[i + 2];
                                                             }
 
                                                             // One value is added to each chart series, in the
@@ -794,7 +794,7 @@ namespace WpfTerminal.Model.DataSourceModel
                                                                 para.ChartViewModel.SeriesCast[i].Values.Add(new DateTimePoint
                                                                 {
                                                                     DateTime = dt,
-                                                                    Value = Math.Round(double.Parse(dataSetLines[i], CultureInfo.InvariantCulture), 3)
+                                                                    Value = Math.Round(double.Parse(dataSetFields[i], CultureInfo.InvariantCulture), 3)
                                                                 });
                                                             }
 
